@@ -1,0 +1,48 @@
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("Caltavel_UniAction")]
+    public class Caltavel_PlayAudioClip : FsmStateAction
+	{
+	public FsmString clipName;
+	public FsmFloat volume=1, speed = 1;
+	public FsmEvent startEvent;
+	public FsmEvent finishEvent;
+	private float length, time;
+	
+	/// <summary>
+	/// The clip is never played here; only its length is used to time finishEvent.
+	/// </summary>
+	public override void OnEnter()
+		{
+		 AudioClip clip = Resources.Load("Sounds/"+clipName.Value) as AudioClip;
+		 
+		 if (clip==null)
+			Finish();
+		 
+		 else
+			{
+			 length = clip.length;
+			 time = 0;
+			 
+			 Fsm.Event(startEvent);
+			 // With no finishEvent the action ends at once; otherwise OnUpdate sends it after the
+			 // clip's length has passed.
+			 if (finishEvent==null)
+				Finish();
+			}
+		}
+	
+	public override void OnUpdate()
+		{
+		 time+=Time.deltaTime;
+		 if (time>length)
+			{
+			 Fsm.Event(finishEvent);
+			 Finish();
+			}
+		  
+		 }
+	}
+}

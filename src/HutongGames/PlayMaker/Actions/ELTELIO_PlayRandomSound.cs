@@ -1,0 +1,112 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	[ActionCategory("ELTELIO")]
+	public class ELTELIO_PlayRandomSound : FsmStateAction
+	{
+		public FsmOwnerDefault gameObject;
+		public AudioClip[] audioClips;
+
+		[HasFloatSlider(0f, 1f)]
+		public FsmFloat volume = 1f;
+		public FsmEvent finishedEvent;
+
+		private AudioSource audio;
+
+		public override void Reset()
+		{
+			gameObject = null;
+			// Reset gives three empty clip slots to fill in.
+			audioClips = new AudioClip[3];
+			volume = 1f;
+		}
+
+		public override void OnEnter()
+		{
+			DoPlayRandomClip();
+
+			// no need to wait, move to next state
+			if (finishedEvent == null || string.IsNullOrEmpty(finishedEvent.Name))
+			{
+				Finish();
+			}
+		}
+
+		/// <summary>
+		/// This runs only when finishedEvent has a name. The event is sent once the source stops
+		/// playing, and volume changes are applied while it plays.
+		/// </summary>
+		public override void OnUpdate()
+		{
+			if (audio == null)
+			{
+				Finish();
+			}
+			else if (!audio.isPlaying)
+			{
+				Fsm.Event(finishedEvent);
+				Finish();
+			}
+			else
+			{
+				// user has set volume parameter in inspector
+				if (!volume.IsNone && volume.Value != audio.volume)
+				{
+					audio.volume = volume.Value;
+				}
+			}
+		}
+
+		void DoPlayRandomClip()
+		{
+			// An empty list plays nothing and returns without calling Finish.
+			if (audioClips.Length == 0)
+			{
+				return;
+			}
+
+			// Integer Range excludes the upper bound, so v is an index from 0 to Length - 1.
+			int v = UnityEngine.Random.Range(0,audioClips.Length);
+
+			if (v != -1)
+			{
+				AudioClip clip = audioClips[v];
+
+				if (clip != null)
+				{
+					var go = Fsm.GetOwnerDefaultTarget(gameObject);
+
+					if (go == null)
+					{
+						Finish();
+						return;
+					}
+
+					audio = go.GetComponent<AudioSource>();
+
+					if (audio == null)
+					{
+						Finish();
+						return;
+					}
+
+					if (!volume.IsNone)
+					{
+						// The volume here scales the source volume for this one shot.
+						audio.PlayOneShot(clip, volume.Value); // user has set volume parameter in inspector
+					}
+					else
+					{
+						audio.PlayOneShot(clip);
+					}
+				}
+				else // there was a null clip that was picked...do nothing!
+				{
+					Finish();
+				}
+			}
+		}
+	}
+}

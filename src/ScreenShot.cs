@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no members, so adding it changes nothing.
+/// </summary>
+public class ScreenShot : MonoBehaviour
+{
+
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+using HutongGames;
+using HutongGames.PlayMaker;
+
+public class SetPMGlobalString : MonoBehaviour {
+	public string Name;
+	public string Value;
+	
+	public void Set() {
+		// Writes to the PlayMaker global string named Name. If no such global exists, the call
+		// does nothing.
+		FsmString FS = FsmVariables.GlobalVariables.FindFsmString(Name);
+		if(FS != null) FS.Value = Value;
+	}
+	public void Set(string _value) {
+		FsmString FS = FsmVariables.GlobalVariables.FindFsmString(Name);
+		if(FS != null) FS.Value = _value;
+	}
+
+}
