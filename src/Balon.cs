@@ -34,7 +34,7 @@ public class Balon : MonoBehaviour
 	{
 		transform.position = new Vector3
 		(
-			Random.Range(Camera.main.ScreenToWorldPoint(new Vector3(0f, Screen.width * 0.1f)).x, Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * 0.9f, 0f)).x),
+			Random.Range(Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * 0.1f, 0f)).x, Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * 0.9f, 0f)).x),
 			Random.Range(Camera.main.ScreenToWorldPoint(new Vector3(0f, -Screen.height * 0.1f)).y, Camera.main.ScreenToWorldPoint(new Vector3(0f, -Screen.height * 0.8f)).y),
 			transform.position.z
 		);

@@ -11,7 +11,7 @@ public class GFVController : GlobalSingletonBehaviour<GFVController> {
 
 	bool CreateUIView(GameObject parentUIView, GameObject sender) {
 
-		if (_gfvUIViewInstance != null || _gfvUIViewMode != MageAppUIViewMode.none) {
+		if (_gfvUIViewInstance != null || _gfvUIViewMode != MageAppUIViewMode.None) {
 			return false;
 		}
 
@@ -74,8 +74,8 @@ public class GFVController : GlobalSingletonBehaviour<GFVController> {
 	public bool RealaseUIView() {
 		_senderEvent = null;
 		AppState.instance.uiViewMode &= ~_gfvUIViewMode;
-		bool result = (_gfvUIViewMode == MageAppUIViewMode.none) ? false : true;
-		_gfvUIViewMode = MageAppUIViewMode.none;
+		bool result = (_gfvUIViewMode == MageAppUIViewMode.None) ? false : true;
+		_gfvUIViewMode = MageAppUIViewMode.None;
 		if (_gfvUIViewInstance != null) {
 			Destroy(_gfvUIViewInstance);
 			_gfvUIViewInstance = null;

@@ -16,7 +16,7 @@ public class SliderVolumeToGame : MonoBehaviour {
 	public UnityEvent one; 
 
 	public void change(float v) {
-		Mathf.Clamp01(v);
+		v = Mathf.Clamp01(v);
 		// The float events get the raw value before invert applies. zero, notZero and one get the
 		// value after invert.
 		if(inverted_float != null) inverted_float.Invoke(1f - v);

@@ -92,7 +92,7 @@ public class UIViewRecognizer : MonoBehaviour
 		}
 		else  if(Input.GetKeyUp(KeyCode.Escape)) 
 		{
-			if(_appState.UIViewMode != MageAppUIViewMode.Default) 
+			if(_appState.UIViewMode != MageAppUIViewMode.None) 
 			{
 				// Back is ignored while a button touch is still in progress.
 				if(ButtonWidget.countTouchInProcess <= 0) CloseView();

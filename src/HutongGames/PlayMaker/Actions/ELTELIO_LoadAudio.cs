@@ -66,7 +66,7 @@ namespace HutongGames.PlayMaker.Actions
 				// Resources.Load returns null for a missing path. FinishEvent is still sent.
 				resultAudioClip.Value = Resources.Load<AudioClip>(Path.Value);
 
-				Event(FinishEvent);
+				Fsm.Event(FinishEvent);
 				Finish();
 			}
 		}
@@ -102,7 +102,7 @@ namespace HutongGames.PlayMaker.Actions
 
 				isStarted = false;
 			
-				Event(FinishEvent);
+				Fsm.Event(FinishEvent);
 				Finish();
 			}
 				

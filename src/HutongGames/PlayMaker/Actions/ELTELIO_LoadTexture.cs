@@ -65,7 +65,7 @@ namespace HutongGames.PlayMaker.Actions
 				// A path that is not found stores null, and FinishEvent is sent regardless.
 				resultTexture.Value = Resources.Load<Texture>(Path.Value);
 
-				Event(FinishEvent);
+				Fsm.Event(FinishEvent);
 				Finish();
 			}
 		}
@@ -101,7 +101,7 @@ namespace HutongGames.PlayMaker.Actions
 
 				isStarted = false;
 			
-				Event(FinishEvent);
+				Fsm.Event(FinishEvent);
 				Finish();
 			}
 				

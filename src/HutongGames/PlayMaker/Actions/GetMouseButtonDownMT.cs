@@ -7,7 +7,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public enum button_mod
 		{
-			Left = 0, 	  Right = 1, 	Mid = 3, AllButtons = 4	}
+			Left = 0, 	  Right = 1, 	Mid = 2, AllButtons = 4	}
 
 		/// <summary>
 		/// AllButtons selects the overload without a button index. Any other value is cast and
@@ -64,7 +64,7 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			else
 			{
-				// The enum's number is passed as is, e.g. Right passes 1 and Mid passes 3.
+				// The enum's number is passed as is, e.g. Right passes 1 and Mid passes 2.
 				tmp_res = UnityEngine.InputMT.GetMouseButtonDown((int)button);
 
 				if(!result.IsNone) {result.Value = tmp_res;}

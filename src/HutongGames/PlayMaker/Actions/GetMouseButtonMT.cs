@@ -7,11 +7,11 @@ namespace HutongGames.PlayMaker.Actions
 
 		public enum button_mod
 		{
-			Left = 0, 	  Right = 1, 	Mid = 3, 		AllButtons = 4		}
+			Left = 0, 	  Right = 1, 	Mid = 2, 		AllButtons = 4		}
 
 		/// <summary>
 		/// AllButtons uses the overload without an index. Other values are cast to their enum
-		/// number, e.g. Mid passes 3.
+		/// number, e.g. Mid passes 2.
 		/// </summary>
 		public GetMouseButtonMT.button_mod button = GetMouseButtonMT.button_mod.AllButtons;
 		[UIHint(UIHint.Variable)]

@@ -1,0 +1,5 @@
+// Actions on the cross-promotion stamp (banner), broadcast as "mg_cpStampAction".
+public enum CPStampAction
+{
+	Show
+}

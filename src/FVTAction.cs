@@ -1,0 +1,5 @@
+// Actions of full version tracking, broadcast as "mg_fvtAction".
+public enum FVTAction
+{
+	CreateUIView
+}

@@ -1,0 +1,5 @@
+// Brand the project is published under.
+public enum MageAppBrand
+{
+	MAGE
+}

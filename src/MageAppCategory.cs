@@ -1,0 +1,7 @@
+// Store category of the product.
+public enum MageAppCategory
+{
+	education,
+	games,
+	entertainment
+}

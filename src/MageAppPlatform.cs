@@ -1,0 +1,6 @@
+// Target platform of the app (MgUnityHelper.platform).
+public enum MageAppPlatform
+{
+	android,
+	ios
+}

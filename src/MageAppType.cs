@@ -1,0 +1,7 @@
+// Edition of the app: paid (full), free (lite) or freemium.
+public enum MageAppType
+{
+	paid,
+	free,
+	freemium
+}

@@ -1,0 +1,4 @@
+// Stand-in for the Unity engine (UnityEngine.Rendering): rendering enums.
+namespace UnityEngine.Rendering {
+	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+}

@@ -1,0 +1,49 @@
+// Stand-in for the Unity engine (UnityEngine.UI): Graphic, Image, Text and Slider (state and value events, nothing drawn).
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI {
+	public class Graphic : MonoBehaviour {
+		[SerializeField] Color m_Color = Color.white;
+		public virtual Color color { get => m_Color; set => m_Color = value; }
+	}
+
+	public class Image : Graphic {
+		[SerializeField] float m_FillAmount = 1f;
+		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+	}
+
+	public class Text : Graphic {
+		[SerializeField] string m_Text = "";
+		[SerializeField] Font m_Font;
+		[SerializeField] int m_FontSize = 14;
+		public virtual string text { get => m_Text; set => m_Text = value; }
+		public Font font { get => m_Font; set => m_Font = value; }
+		public int fontSize { get => m_FontSize; set => m_FontSize = value; }
+	}
+
+	public class Slider : MonoBehaviour {
+		[Serializable]
+		public class SliderEvent : UnityEvent<float> { }
+
+		[SerializeField] float m_MinValue;
+		[SerializeField] float m_MaxValue = 1f;
+		[SerializeField] float m_Value;
+		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+
+		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+		public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
+		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
+		public float normalizedValue { get { return Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); } set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); } }
+
+		public float value {
+			get { return m_Value; }
+			set {
+				float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+				if (v == m_Value) return;
+				m_Value = v;
+				m_OnValueChanged.Invoke(v);
+			}
+		}
+	}
+}

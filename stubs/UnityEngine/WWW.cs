@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine (UnityEngine): WWW, a real HTTP GET (HttpClient) or file:// read in the background; WWW_HOST redirects http(s) hosts.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine {
+	public class WWW : IDisposable {
+		static readonly HttpClient client = new HttpClient();
+
+		volatile bool done;
+		byte[] data = new byte[0];
+		string err;
+
+		public WWW(string url) {
+			this.url = url;
+			Task.Run(() => Fetch(url));
+		}
+
+		async Task Fetch(string address) {
+			try {
+				Uri uri = new Uri(address);
+				if (uri.IsFile) data = File.ReadAllBytes(uri.LocalPath);
+				else {
+					string host = Environment.GetEnvironmentVariable("WWW_HOST");
+					if (!string.IsNullOrEmpty(host) && (uri.Scheme == "http" || uri.Scheme == "https")) {
+						string[] hp = host.Split(':');
+						UriBuilder b = new UriBuilder(uri) { Scheme = "http", Host = hp[0], Port = hp.Length > 1 ? int.Parse(hp[1]) : 80 };
+						uri = b.Uri;
+					}
+					using (HttpResponseMessage r = await client.GetAsync(uri)) {
+						data = await r.Content.ReadAsByteArrayAsync();
+						if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
+					}
+				}
+			} catch (Exception e) {
+				err = e.Message;
+			}
+			done = true;
+		}
+
+		public string url { get; private set; }
+		public bool isDone { get { return done; } }
+		public float progress { get { return done ? 1f : 0f; } }
+		public string error { get { return done ? err : null; } }
+		public byte[] bytes { get { return done ? data : new byte[0]; } }
+		public string text { get { return done ? Encoding.UTF8.GetString(data) : ""; } }
+		public void Dispose() { }
+	}
+}
