@@ -55,6 +55,7 @@ namespace UnityEngine {
 					if (req != null && GetComponent(req) == null) AddComponent(req);
 			if (type == typeof(Transform)) return m_Transform;
 			var c = (Component)Activator.CreateInstance(type, true);
+			if (type.Assembly != typeof(Object).Assembly) InitSerialized(c, type, 0);
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			c.RefreshState();

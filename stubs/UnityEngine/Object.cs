@@ -117,6 +117,24 @@ namespace UnityEngine {
 		static readonly HashSet<Type> s_Engine = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(GameObject) };
 		const BindingFlags kFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
+		// As Unity's serializer leaves a new script: its serialized fields of serializable types are not null.
+		internal static void InitSerialized(object o, Type t, int depth) {
+			for (; depth < 8 && t != null && t != typeof(object) && !s_Engine.Contains(t); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					var ft = f.FieldType;
+					if (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
+					object v = null;
+					if (ft == typeof(string)) v = "";
+					else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+					else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) {
+						v = Activator.CreateInstance(ft);
+						InitSerialized(v, ft, depth + 1);
+					}
+					if (v != null) f.SetValue(o, v);
+				}
+		}
+
 		static void CopyFields(object src, object dst, Type t, Dictionary<object, object> map) {
 			for (; t != null && t != typeof(object) && !s_Engine.Contains(t); t = t.BaseType)
 				foreach (var f in t.GetFields(kFields)) f.SetValue(dst, CopyValue(f.GetValue(src), map));
