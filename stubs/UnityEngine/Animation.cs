@@ -11,6 +11,10 @@ namespace UnityEngine {
 		public float frameRate { get; set; } = 60f;
 		public bool legacy { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
+		// The clip lasts until the last key of its curves (no values are applied).
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) {
+			if (curve != null && curve.length > 0) length = Mathf.Max(length, curve[curve.length - 1].time);
+		}
 	}
 
 	[Serializable]
