@@ -14,6 +14,7 @@ namespace UnityEngine {
 		public static int quitCount;
 		public static List<string> playedSounds = new List<string>();
 		public static List<string> loadedScenes = new List<string>();
+		public static List<string> guiLabels = new List<string>(); // the GUILayout labels drawn in the last frame's OnGUI
 		public static int touchCount { get; set; }
 		public static Vector3 acceleration { get; set; }
 
@@ -66,7 +67,7 @@ namespace UnityEngine {
 			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
 			s_PendingScene = null; s_Building = false; s_Hover = s_Pressed = null; s_FixedAccum = 0f;
 			lock (log) log.Clear();
-			analytics.Clear(); openedUrls.Clear(); quitCount = 0; playedSounds.Clear(); loadedScenes.Clear();
+			analytics.Clear(); openedUrls.Clear(); quitCount = 0; playedSounds.Clear(); loadedScenes.Clear(); guiLabels.Clear();
 			touchCount = 0; acceleration = Vector3.zero;
 			s_DataPath = persistentDataPath;
 			foreach (var t in typeof(Engine).Assembly.GetTypes()) {
@@ -121,6 +122,7 @@ namespace UnityEngine {
 						foreach (var c in go.m_Components.ToArray()) if (c is MonoBehaviour && Live(c)) Call(c, "OnWillRenderObject");
 			}
 			Camera.current = null;
+			guiLabels.Clear();
 			foreach (var c in World()) if (c is MonoBehaviour && Live(c)) Call(c, "OnGUI");
 			RunCoroutines(true);
 			foreach (var d in destroyQueue.ToArray()) if (d.Value <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.Key); }

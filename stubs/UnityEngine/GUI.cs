@@ -36,7 +36,7 @@ namespace UnityEngine {
 	}
 
 	public static class GUILayout {
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+		public static void Label(string text, params GUILayoutOption[] options) { Engine.guiLabels.Add(text); }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Engine.guiLabels.Add(text); }
 	}
 }

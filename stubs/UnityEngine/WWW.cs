@@ -15,15 +15,16 @@ namespace UnityEngine {
 
 		public WWW(string url) {
 			this.url = url;
-			Task.Run(() => Fetch(url));
+			// The request is addressed when it is made, not when the background task gets to run.
+			string host = Environment.GetEnvironmentVariable("WWW_HOST");
+			Task.Run(() => Fetch(url, host));
 		}
 
-		async Task Fetch(string address) {
+		async Task Fetch(string address, string host) {
 			try {
 				Uri uri = new Uri(address);
 				if (uri.IsFile) data = File.ReadAllBytes(uri.LocalPath);
 				else {
-					string host = Environment.GetEnvironmentVariable("WWW_HOST");
 					if (!string.IsNullOrEmpty(host) && (uri.Scheme == "http" || uri.Scheme == "https")) {
 						string[] hp = host.Split(':');
 						UriBuilder b = new UriBuilder(uri) { Scheme = "http", Host = hp[0], Port = hp.Length > 1 ? int.Parse(hp[1]) : 80 };

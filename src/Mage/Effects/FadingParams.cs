@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 // Settings of the screen fading effect.
 namespace Mage.Effects
@@ -7,8 +6,5 @@ namespace Mage.Effects
 	[Serializable]
 	public class FadingParams
 	{
-		public Color color = Color.black;
-		public float timeFadeIn = 0.5f;
-		public float timeFadeOut = 0.5f;
 	}
 }
