@@ -1,6 +1,6 @@
+// Stand-in for the cross-promotion service: no ads content; the update ends the frame after Run.
 using System.Collections;
 
-// Stand-in for the cross-promotion service: no ads content; the update ends the frame after Run.
 public class CPStateController : GlobalSingletonBehaviour<CPStateController>
 {
 	public static DLCLoader.LoadingState updateState { get; private set; }

@@ -1,6 +1,6 @@
+// Stand-in for the device services: not a TV, a fixed API level, no other apps installed.
 using UnityEngine;
 
-// Stand-in for the device services: not a TV, a fixed API level, no other apps installed.
 public static class SysUtilsProxy
 {
 	public static bool isTV {
