@@ -147,6 +147,20 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void J02_MissingAssetFallsBack() {
+			var asset = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Settings", "AppSettings_android_std.asset");
+			File.Move(asset, asset + ".off");
+			try {
+				var settings = AppSettings.instance;
+				Assert.NotEqual(AppSettings.assetFullName, settings.name);
+				File.Move(asset + ".off", asset);
+				Assert.Same(settings, AppSettings.instance);
+			} finally {
+				if (File.Exists(asset + ".off")) File.Move(asset + ".off", asset);
+			}
+		}
+
+		[Fact]
 		public void J03_InAppUnlocks() {
 			var iap = InAppProducts.instance;
 			Assert.Equal(new[] { All, Pack2, Pack3 }, iap.GetInAppProductIds());
