@@ -19,7 +19,6 @@ namespace HutongGames.PlayMaker {
 
 		public PlayMakerFSM FsmComponent { get { return owner; } internal set { owner = value; } }
 		public GameObject GameObject { get { return owner != null ? owner.gameObject : null; } }
-		public FsmState ActiveState { get { return activeState; } }
 		public string ActiveStateName { get { return activeState != null ? activeState.Name : null; } }
 
 		// Host side: builds the machine as the editor would; each added action gets its editor-time Reset.

@@ -9,7 +9,6 @@ public class PlayMakerFSM : MonoBehaviour {
 	[System.NonSerialized] bool started;
 
 	public Fsm Fsm { get { return fsm; } }
-	public string FsmName { get { return fsm.Name; } set { fsm.Name = value; } }
 	public FsmVariables FsmVariables { get { return fsm.Variables; } }
 	public string ActiveStateName { get { return fsm.ActiveStateName; } }
 

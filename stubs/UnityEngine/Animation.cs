@@ -8,7 +8,6 @@ namespace UnityEngine {
 
 	public class AnimationClip : Object {
 		public float length { get; internal set; }
-		public float frameRate { get; set; } = 60f;
 		public bool legacy { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		// The clip lasts until the last key of its curves (no values are applied).
@@ -34,7 +33,6 @@ namespace UnityEngine {
 		public string name { get => m_Name; set => m_Name = value; }
 		public float length { get { return m_Clip != null ? m_Clip.length : 0f; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-		public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
 
 		internal void Stop() { enabled = false; time = 0f; }
 
@@ -76,7 +74,6 @@ namespace UnityEngine {
 		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
 		public void RemoveClip(AnimationClip clip) { m_States.RemoveAll(s => s.clip == clip); }
 		public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
-		public int GetClipCount() { return m_States.Count; }
 
 		public bool isPlaying { get { Auto(); return m_States.Exists(s => s.enabled); } }
 		public bool IsPlaying(string name) { Auto(); var s = this[name]; return s != null && s.enabled; }
@@ -100,14 +97,9 @@ namespace UnityEngine {
 			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
 		public void Stop() { autoDone = true; foreach (var s in m_States) s.Stop(); }
 		public void Stop(string name) { autoDone = true; this[name]?.Stop(); }
-		public void Rewind() { foreach (var s in m_States) s.time = 0f; }
-		public void Rewind(string name) { var s = this[name]; if (s != null) s.time = 0f; }
 		public void Sample() { }
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States).GetEnumerator(); }

@@ -50,8 +50,6 @@ namespace UnityEngine {
 		}
 		public int length { get { return m_Curve.Length; } }
 		public Keyframe this[int index] { get { return m_Curve[index]; } }
-		public WrapMode preWrapMode { get { return m_PreInfinity; } set { m_PreInfinity = value; } }
-		public WrapMode postWrapMode { get { return m_PostInfinity; } set { m_PostInfinity = value; } }
 
 		public int AddKey(float time, float value) {
 			int i = AddKey(new Keyframe(time, value));
@@ -68,10 +66,6 @@ namespace UnityEngine {
 			List<Keyframe> l = new List<Keyframe>(m_Curve) { key };
 			keys = l.ToArray();
 			return Array.IndexOf(m_Curve, key);
-		}
-		public int MoveKey(int index, Keyframe key) {
-			RemoveKey(index);
-			return AddKey(key);
 		}
 		public void RemoveKey(int index) {
 			List<Keyframe> l = new List<Keyframe>(m_Curve);
@@ -109,12 +103,6 @@ namespace UnityEngine {
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) {
 			float s = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
-		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) {
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value) {
-			return new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
 		}
 	}
 }

@@ -5,12 +5,9 @@ namespace UnityEngine {
 	public static class Application {
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
 		public static string persistentDataPath { get { return Engine.persistentDataPath; } }
-		public static int loadedLevel { get { return SceneManager.s_Index; } }
 		public static string loadedLevelName { get { return SceneManager.s_Name; } }
 		public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
 		public static void LoadLevel(string name) { SceneManager.LoadScene(name); }

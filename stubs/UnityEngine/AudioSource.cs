@@ -9,11 +9,8 @@ namespace UnityEngine {
 		[SerializeField] float m_Volume = 1f;
 		[SerializeField] float m_Pitch = 1f;
 		[SerializeField] bool m_Loop;
-		[SerializeField] bool m_Mute;
 		[SerializeField] bool m_PlayOnAwake = true;
-		[SerializeField] float m_SpatialBlend;
 		[SerializeField] AudioRolloffMode m_RolloffMode;
-		[SerializeField] float m_MinDistance = 1f;
 		[SerializeField] float m_MaxDistance = 500f;
 		bool playing, paused, started;
 		float delay;
@@ -23,11 +20,8 @@ namespace UnityEngine {
 		public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
 		public float pitch { get => m_Pitch; set => m_Pitch = value; }
 		public bool loop { get => m_Loop; set => m_Loop = value; }
-		public bool mute { get => m_Mute; set => m_Mute = value; }
 		public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-		public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = value; }
 		public AudioRolloffMode rolloffMode { get => m_RolloffMode; set => m_RolloffMode = value; }
-		public float minDistance { get => m_MinDistance; set => m_MinDistance = value; }
 		public float maxDistance { get => m_MaxDistance; set => m_MaxDistance = value; }
 		public float time { get; set; }
 		public bool isPlaying { get { return !paused && (playing || oneShots.Count > 0); } }

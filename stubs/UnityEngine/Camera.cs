@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour {
 		static List<Camera> registry = new List<Camera>();
@@ -12,11 +11,7 @@ namespace UnityEngine {
 		[SerializeField] float m_OrthographicSize = 5f;
 		[SerializeField] float m_FieldOfView = 60f;
 		[SerializeField] float m_NearClipPlane = 0.3f;
-		[SerializeField] float m_FarClipPlane = 1000f;
 		[SerializeField] float m_Depth;
-		[SerializeField] int m_CullingMask = -1;
-		[SerializeField] Color m_BackGroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-		[SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
 		[SerializeField] Rect m_NormalizedViewPortRect = new Rect(0f, 0f, 1f, 1f);
 		float m_Aspect = -1f;
 
@@ -43,11 +38,7 @@ namespace UnityEngine {
 		public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
 		public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
 		public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-		public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
 		public float depth { get => m_Depth; set => m_Depth = value; }
-		public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
-		public Color backgroundColor { get => m_BackGroundColor; set => m_BackGroundColor = value; }
-		public CameraClearFlags clearFlags { get => m_ClearFlags; set => m_ClearFlags = value; }
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get => m_NormalizedViewPortRect; set => m_NormalizedViewPortRect = value; }
 
@@ -58,8 +49,6 @@ namespace UnityEngine {
 			get { var r = rect; return new Rect(r.x * targetWidth, r.y * targetHeight, r.width * targetWidth, r.height * targetHeight); }
 			set { rect = new Rect(value.x / targetWidth, value.y / targetHeight, value.width / targetWidth, value.height / targetHeight); }
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 
 		public float aspect {
 			get { if (m_Aspect > 0f) return m_Aspect; var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }

@@ -113,8 +113,6 @@ namespace UnityEngine {
 			set { if (m_Paths.Count == 0) m_Paths.Add(null); m_Paths[0] = (Vector2[])value.Clone(); }
 		}
 		public Vector2[] GetPath(int index) { return (Vector2[])m_Paths[index].Clone(); }
-		public void SetPath(int index, Vector2[] points) { if (index >= m_Paths.Count) pathCount = index + 1; m_Paths[index] = (Vector2[])points.Clone(); }
-		public int GetTotalPointCount() { int n = 0; foreach (var p in m_Paths) n += p.Length; return n; }
 
 		// Even-odd rule over all paths.
 		internal override bool Contains(Vector2 p) {

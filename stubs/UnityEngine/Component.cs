@@ -63,7 +63,6 @@ namespace UnityEngine {
 			get { return m_Enabled; }
 			set { if (m_Enabled == value) return; m_Enabled = value; if (m_GameObject != null) RefreshState(); }
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
 		internal override bool EngineEnabled { get { return m_Enabled; } }
 	}
 }

@@ -17,9 +17,6 @@ namespace UnityEngine {
 		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogError(object message) { Write("Error", message); }
 		public static void LogError(object message, Object context) { Write("Error", message); }
-		public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
 		public static void LogException(Exception exception) {
 			lock (Engine.log) Engine.log.Add("Error: " + exception.GetType().Name + ": " + exception.Message);
 			Console.WriteLine("Error: " + exception);
@@ -27,11 +24,5 @@ namespace UnityEngine {
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void Assert(bool condition) { if (!condition) Write("Error", "Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) Write("Error", message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 }

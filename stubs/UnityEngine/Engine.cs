@@ -22,7 +22,7 @@ namespace UnityEngine {
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();
-		internal class Invocation { public MonoBehaviour owner; public string method; public float due, rate; }
+		internal class Invocation { public MonoBehaviour owner; public string method; public float due; }
 
 		static readonly Dictionary<int, KeyValuePair<string, Action>> s_Scenes = new Dictionary<int, KeyValuePair<string, Action>>();
 		static KeyValuePair<int, string>? s_PendingScene;
@@ -110,7 +110,7 @@ namespace UnityEngine {
 				if (!invokes.Contains(i)) continue;
 				if (i.owner == null) { invokes.Remove(i); continue; }
 				if (Time.time < i.due) continue;
-				if (i.rate > 0f) i.due += i.rate; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (!Call(i.owner, i.method)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 			foreach (var c in World()) if (Live(c)) c.EngineAdvance(Time.deltaTime);

@@ -9,8 +9,6 @@ namespace UnityEngine.Events {
 	[Serializable]
 	public abstract class UnityEventBase {
 		internal List<Delegate> calls = new List<Delegate>();
-		public void RemoveAllListeners() { calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
 	}
 
 	[Serializable]

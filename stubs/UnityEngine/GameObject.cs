@@ -108,7 +108,6 @@ namespace UnityEngine {
 			foreach (var go in Engine.objects.ToArray()) if (go.m_Name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.FindAll(g => g.m_Tag == tag && g.activeInHierarchy).ToArray(); }
 

@@ -20,8 +20,6 @@ namespace UnityEngine {
 		public static bool GetKey(string name) { return GetKey(Key(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(Key(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(Key(name)); }
-		public static bool anyKey { get { return !Off && (s_Keys.Count > 0 || Array.IndexOf(s_Mouse, true) >= 0); } }
-		public static bool anyKeyDown { get { return !Off && (s_KeysDown.Count > 0 || Array.IndexOf(s_MouseDown, true) >= 0); } }
 		public static int touchCount { get { return Engine.touchCount; } }
 		public static Vector3 acceleration { get { return Engine.acceleration; } }
 		public static bool multiTouchEnabled { get; set; } = true;

@@ -13,15 +13,6 @@ namespace UnityEngine {
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-		public static int GetMask(params string[] layerNames) {
-			int m = 0;
-			foreach (string n in layerNames) {
-				int l = NameToLayer(n);
-				if (l != -1) m |= 1 << l;
-			}
-			return m;
-		}
 	}
 }

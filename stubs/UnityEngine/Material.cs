@@ -12,7 +12,6 @@ namespace UnityEngine {
 		internal void CopyFrom(MaterialPropertyBlock other) { props = new Dictionary<string, object>(other.props); }
 		internal T Get<T>(string name, T def) { return props.TryGetValue(name, out var v) && v is T t ? t : def; }
 
-		public bool isEmpty { get { return props.Count == 0; } }
 		public void Clear() { props.Clear(); }
 		public void SetFloat(string name, float value) { props[name] = value; }
 		public void SetInt(string name, int value) { props[name] = (float)value; }
@@ -59,6 +58,5 @@ namespace UnityEngine {
 		public Color GetColor(string name) { return values.Get(name, name == "_Color" ? Color.white : default(Color)); }
 		public Vector4 GetVector(string name) { return values.GetVector(name); }
 		public Texture GetTexture(string name) { return values.GetTexture(name); }
-		public void CopyPropertiesFromMaterial(Material mat) { values.CopyFrom(mat.values); }
 	}
 }

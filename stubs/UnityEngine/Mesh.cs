@@ -8,7 +8,6 @@ namespace UnityEngine {
 		Color[] m_Colors = new Color[0];
 
 		public Bounds bounds { get; set; }
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set { m_Vertices = (Vector3[])value.Clone(); RecalculateBounds(); } }
 		public int[] triangles { get => (int[])m_Triangles.Clone(); set { m_Triangles = (int[])value.Clone(); RecalculateBounds(); } }
 		public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])value.Clone(); }
@@ -29,16 +28,6 @@ namespace UnityEngine {
 			bounds = b;
 		}
 
-		public void RecalculateNormals() {
-			var n = new Vector3[m_Vertices.Length];
-			for (int i = 0; i + 2 < m_Triangles.Length; i += 3) {
-				int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-				var f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-				n[a] += f; n[b] += f; n[c] += f;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			m_Normals = n;
-		}
 
 		internal Mesh Copy() {
 			return new Mesh { name = name + " Instance", m_Vertices = m_Vertices, m_Triangles = m_Triangles, m_Normals = m_Normals,

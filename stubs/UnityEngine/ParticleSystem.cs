@@ -6,7 +6,6 @@ namespace UnityEngine {
 		public bool isPlaying { get { return playing; } }
 		public bool isPaused { get { return paused; } }
 		public bool isStopped { get { return !playing && !paused; } }
-		public bool isEmitting { get { return playing; } }
 
 		ParticleSystem[] Targets(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }
 

@@ -5,14 +5,9 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		[SerializeField] bool m_Enabled = true;
 		[SerializeField] Material[] m_Materials = new Material[0];
-		[SerializeField] int m_SortingOrder;
-		[SerializeField] string m_SortingLayerName = "Default";
 		MaterialPropertyBlock block = new MaterialPropertyBlock();
 
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-		public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-		public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial {
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
@@ -38,10 +33,6 @@ namespace UnityEngine {
 			set { sharedMaterial = value; if (value != null) value.owner = this; }
 		}
 
-		public Material[] materials {
-			get { for (int i = 0; i < m_Materials.Length; i++) Own(i); return sharedMaterials; }
-			set { sharedMaterials = value; foreach (var m in m_Materials) if (m != null) m.owner = this; }
-		}
 
 		public void SetPropertyBlock(MaterialPropertyBlock properties) { block = new MaterialPropertyBlock(); block.CopyFrom(properties); }
 		public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(block); }
@@ -95,13 +86,9 @@ namespace UnityEngine {
 				while (m_Positions.Count < value) m_Positions.Add(Vector3.zero);
 			}
 		}
-		public int numPositions { get => positionCount; set => positionCount = value; }
 		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < m_Positions.Count) m_Positions[index] = position; }
 		public Vector3 GetPosition(int index) { return index >= 0 && index < m_Positions.Count ? m_Positions[index] : Vector3.zero; }
-		public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < m_Positions.Count; i++) m_Positions[i] = positions[i]; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
 		public override Bounds bounds {
 			get {

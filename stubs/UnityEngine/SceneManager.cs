@@ -5,7 +5,6 @@ namespace UnityEngine.SceneManagement {
 		internal string m_Name;
 		public string name { get { return m_Name; } }
 		public int buildIndex { get { return m_Index; } }
-		public bool IsValid() { return m_Name != null; }
 	}
 
 	public static class SceneManager {

@@ -28,18 +28,8 @@ namespace UnityEngine {
 
 		Color[] Pixels { get { return pixels ??= new Color[width * height]; } }
 
-		public Color GetPixel(int x, int y) {
-			x = Mathf.Clamp(x, 0, width - 1);
-			y = Mathf.Clamp(y, 0, height - 1);
-			return Pixels[y * width + x];
-		}
-		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
 		public void SetPixel(int x, int y, Color color) {
 			if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = color;
-		}
-		public void SetPixels(Color[] colors) {
-			if (colors == null || colors.Length != width * height) throw new ArgumentException("Array size must be at least width*height");
-			pixels = (Color[])colors.Clone();
 		}
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }

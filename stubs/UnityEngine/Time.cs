@@ -7,12 +7,8 @@ namespace UnityEngine {
 
 		public static float time { get { return s_Time; } }
 		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
-		public static float unscaledTime { get { return s_Unscaled; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
-		public static float realtimeSinceStartup { get { return s_Unscaled; } }
 		public static float timeSinceLevelLoad { get { return s_LevelLoad; } }
-		public static float fixedTime { get { return s_Time; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;

@@ -67,11 +67,6 @@ namespace UnityEngine {
 			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
 			else rotation = q * rotation;
 		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle) {
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
@@ -82,17 +77,12 @@ namespace UnityEngine {
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform parent) { for (var t = this; t != null; t = t.m_Parent) if (t == parent) return true; return false; }
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 		public void SetSiblingIndex(int index) {
 			if (m_Parent == null) return;
 			var l = m_Parent.m_Children;
 			l.Remove(this);
 			l.Insert(System.Math.Max(0, System.Math.Min(index, l.Count)), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null, true); }
 
 		public Transform Find(string name) {
 			var t = this;

@@ -9,8 +9,6 @@ namespace UnityEngine.UI {
 	}
 
 	public class Image : Graphic {
-		[SerializeField] float m_FillAmount = 1f;
-		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
 	}
 
 	public class Text : Graphic {
@@ -34,7 +32,6 @@ namespace UnityEngine.UI {
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 		public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
 		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
-		public float normalizedValue { get { return Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); } set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); } }
 
 		public float value {
 			get { return m_Value; }
