@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// Base of the UI buttons: a press (OnMouseDownMT) counts in countTouchInProcess, a release over the button (OnMouseUpAsButtonMT) calls Touch().
+// Base of the UI buttons: a press (OnMouseDownMT) counts in countTouchInProcess, a release over the button (OnMouseUpAsButtonMT) calls Touch(); a disabled or destroyed button ends its touch.
 public class ButtonWidget : MonoBehaviour {
 
 	[Serializable]
@@ -23,6 +23,10 @@ public class ButtonWidget : MonoBehaviour {
 
 	void Awake() {
 		DoAwake();
+	}
+
+	void OnDisable() {
+		EndTouch();
 	}
 
 	void OnDestroy() {

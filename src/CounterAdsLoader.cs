@@ -106,20 +106,21 @@ public class CounterAdsLoader : DLCLoader
     public static string GetCurrentAd(int boardNumber)
     {
         NullCheck();
-        // The stored index is used as is; it stays in range only while the ad list has not shrunk
-        // since it was saved.
         if (boardNumber == 1 && 0 < _counterAdsSettingsHolder.settings.Board1Ads.Length)
         {
+            if (_counterAdsSettingsHolder.Board1CurrentAd >= _counterAdsSettingsHolder.settings.Board1Ads.Length) _counterAdsSettingsHolder.Board1CurrentAd = 0;
             return _counterAdsSettingsHolder.settings.Board1Ads[_counterAdsSettingsHolder.Board1CurrentAd];
         }
 
         if (boardNumber == 2 && 0 < _counterAdsSettingsHolder.settings.Board2Ads.Length)
         {
+            if (_counterAdsSettingsHolder.Board2CurrentAd >= _counterAdsSettingsHolder.settings.Board2Ads.Length) _counterAdsSettingsHolder.Board2CurrentAd = 0;
             return _counterAdsSettingsHolder.settings.Board2Ads[_counterAdsSettingsHolder.Board2CurrentAd];
         }
 
         if (boardNumber == 3 && 0 < _counterAdsSettingsHolder.settings.Board3Ads.Length)
         {
+            if (_counterAdsSettingsHolder.Board3CurrentAd >= _counterAdsSettingsHolder.settings.Board3Ads.Length) _counterAdsSettingsHolder.Board3CurrentAd = 0;
             return _counterAdsSettingsHolder.settings.Board3Ads[_counterAdsSettingsHolder.Board3CurrentAd];
         }
 

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The parental gate view: Answer(value) with rightAnswer passes (success, mg_pgSuccess); a wrong answer or closing the view rejects (mg_pgReject).
+// The parental gate view: Answer(value) with rightAnswer passes (success, mg_pgSuccess); a wrong answer or closing the view rejects (mg_pgReject); either way ParentalGateView is cleared.
 public class ParentalGateUIView : MonoBehaviour {
 
 	public string question;
@@ -24,7 +24,6 @@ public class ParentalGateUIView : MonoBehaviour {
 		if (_done) {
 			return;
 		}
-		AppState.instance.uiViewMode &= ~MageAppUIViewMode.ParentalGateView;
 		Destroy(gameObject);
 		Finish(value == rightAnswer);
 	}
@@ -37,6 +36,7 @@ public class ParentalGateUIView : MonoBehaviour {
 
 	void Finish(bool success) {
 		_done = true;
+		AppState.instance.uiViewMode &= ~MageAppUIViewMode.ParentalGateView;
 		var callback = success ? _success : _reject;
 		if (callback != null) {
 			callback(this);

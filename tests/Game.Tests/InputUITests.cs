@@ -157,6 +157,10 @@ namespace Game.Tests {
 			Assert.Equal(1, w.touches);
 			Assert.Equal(0, ButtonWidget.countTouchInProcess);
 			Press(center);
+			w.gameObject.SetActive(false);
+			Assert.Equal(0, ButtonWidget.countTouchInProcess);
+			w.gameObject.SetActive(true);
+			Press(center);
 			Object.Destroy(w.gameObject);
 			Tick();
 			Assert.Equal(0, ButtonWidget.countTouchInProcess);

@@ -226,6 +226,8 @@ namespace Game.Tests {
 				Tick();
 				Assert.Equal((i + 1).ToString(), CounterAdsLoader.GetCurrentAd(3));
 			}
+			Ads("{\"Board3Ads\":[\"yak\"]}");
+			Assert.Equal("yak", CounterAdsLoader.GetCurrentAd(3));
 		}
 
 		[Fact]

@@ -438,11 +438,18 @@ namespace Game.Tests {
 				Assert.NotNull(GameObject.Find("GetFullUIView_P"));
 				Assert.Equal(MageAppUIViewMode.BuyFullVersionView, app.uiViewMode);
 
+				// The gate, in front of the view, takes the tap on its own close button.
+				Tap(BuyButton);
+				Tap(CloseButton);
+				Tick(15);
+				Assert.Null(Object.FindObjectOfType<ParentalGateUIView>());
+				Assert.NotNull(GameObject.Find("GetFullUIView_P"));
+
 				// A locked widget ignores the touch.
 				app.lockWidgets = true;
 				Tap(BuyButton);
 				Assert.Null(Object.FindObjectOfType<ParentalGateUIView>());
-				Assert.Equal(1, Count("GetFullVersionButton", "touch"));
+				Assert.Equal(2, Count("GetFullVersionButton", "touch"));
 				NoErrors();
 			}
 		}
@@ -476,18 +483,19 @@ namespace Game.Tests {
 				var events = new List<string>();
 				Messenger.AddListener("mg_pgSuccess", () => events.Add("mg_pgSuccess"));
 				Messenger.AddListener("mg_pgReject", () => events.Add("mg_pgReject"));
-				for (var close = 0; close < 2; close++) {
+				for (var close = 0; close < 3; close++) {
 					app.parentalGateSvc.CreateUIView(v => events.Add("success"), v => events.Add("reject"));
 					// A second request while the gate is up shows no second gate.
 					app.parentalGateSvc.CreateUIView(v => events.Add("success2"), v => events.Add("reject2"));
 					var gates = Object.FindObjectsOfType<ParentalGateUIView>();
 					Assert.Single(gates);
-					if (close == 1) Tap(CloseButton); else gates[0].Answer(gates[0].rightAnswer + 1);
+					// A gate destroyed by other code rejects and clears its mode too.
+					if (close == 2) Object.Destroy(gates[0].gameObject); else if (close == 1) Tap(CloseButton); else gates[0].Answer(gates[0].rightAnswer + 1);
 					Tick();
 					Assert.Empty(Object.FindObjectsOfType<ParentalGateUIView>());
 					Assert.False(app.isShowParentalGate);
 				}
-				Assert.Equal(new[] { "reject", "mg_pgReject", "reject", "mg_pgReject" }, events);
+				Assert.Equal(new[] { "reject", "mg_pgReject", "reject", "mg_pgReject", "reject", "mg_pgReject" }, events);
 				NoErrors();
 			}
 		}
