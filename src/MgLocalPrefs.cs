@@ -1,7 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using Newtonsoft.Json;
 using UnityEngine;
 
 // Local key-value preferences of the app, kept as JSON in Application.persistentDataPath.
@@ -9,16 +9,28 @@ public class MgLocalPrefs
 {
 	const string fileName = "mg_localprefs.json";
 
+	[Serializable]
+	class Entry
+	{
+		public string key;
+		public string value;
+	}
+
+	[Serializable]
+	class PrefsFile
+	{
+		public List<Entry> entries = new List<Entry>();
+	}
+
 	static MgLocalPrefs _instance;
 
 	readonly string _dir;
-	readonly Dictionary<string, string> _values;
+	readonly Dictionary<string, string> _values = new Dictionary<string, string>();
 	bool _changed;
 
 	public static MgLocalPrefs instance {
 		get {
-			// A new data folder (another device or a reset world) means another prefs file.
-			if (_instance == null || _instance._dir != Application.persistentDataPath) {
+			if (_instance == null) {
 				_instance = new MgLocalPrefs(Application.persistentDataPath);
 			}
 			return _instance;
@@ -30,11 +42,11 @@ public class MgLocalPrefs
 		_dir = dir;
 		var path = Path.Combine(dir, fileName);
 		try {
-			if (File.Exists(path)) _values = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path));
-		} catch (JsonException e) {
+			var file = File.Exists(path) ? JsonUtility.FromJson<PrefsFile>(File.ReadAllText(path)) : null;
+			if (file != null) foreach (var e in file.entries) _values[e.key] = e.value;
+		} catch (ArgumentException e) {
 			Debug.LogWarning(("MgLocalPrefs: bad file " + e.Message).AddTime());
 		}
-		if (_values == null) _values = new Dictionary<string, string>();
 	}
 
 	public string this[string key] {
@@ -72,7 +84,9 @@ public class MgLocalPrefs
 	{
 		if (!_changed && !force) return;
 		Directory.CreateDirectory(_dir);
-		File.WriteAllText(Path.Combine(_dir, fileName), JsonConvert.SerializeObject(_values));
+		var file = new PrefsFile();
+		foreach (var pair in _values) file.entries.Add(new Entry { key = pair.Key, value = pair.Value });
+		File.WriteAllText(Path.Combine(_dir, fileName), JsonUtility.ToJson(file));
 		_changed = false;
 	}
 }

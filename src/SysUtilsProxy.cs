@@ -1,4 +1,4 @@
-// Stand-in for the device services: not a TV, a fixed API level, no other apps installed.
+// Stand-in for the device services: not a TV, a fixed API level, the apps the host lists in Engine.installedApps installed.
 using UnityEngine;
 
 public static class SysUtilsProxy
@@ -24,6 +24,6 @@ public static class SysUtilsProxy
 
 	public static bool AppIsInstalled(string appId)
 	{
-		return false;
+		return Engine.installedApps.Contains(appId);
 	}
 }

@@ -17,6 +17,7 @@ namespace UnityEngine {
 		public static List<string> guiLabels = new List<string>(); // the GUILayout labels drawn in the last frame's OnGUI
 		public static int touchCount { get; set; }
 		public static Vector3 acceleration { get; set; }
+		public static List<string> installedApps = new List<string>(); // the app ids SysUtilsProxy.AppIsInstalled finds on the device
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
@@ -68,7 +69,7 @@ namespace UnityEngine {
 			s_PendingScene = null; s_Building = false; s_Hover = s_Pressed = null; s_FixedAccum = 0f;
 			lock (log) log.Clear();
 			analytics.Clear(); openedUrls.Clear(); quitCount = 0; playedSounds.Clear(); loadedScenes.Clear(); guiLabels.Clear();
-			touchCount = 0; acceleration = Vector3.zero;
+			touchCount = 0; acceleration = Vector3.zero; installedApps.Clear();
 			s_DataPath = persistentDataPath;
 			foreach (var t in typeof(Engine).Assembly.GetTypes()) {
 				if (t.ContainsGenericParameters) continue;
@@ -87,6 +88,7 @@ namespace UnityEngine {
 		public static void SetKey(KeyCode key, bool down) {
 			if (down ? Input.s_Keys.Add(key) : Input.s_Keys.Remove(key)) (down ? Input.s_KeysDown : Input.s_KeysUp).Add(key);
 		}
+		public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguage = language; }
 		public static void SetScreen(int width, int height, float dpi) { Screen.s_Width = width; Screen.s_Height = height; Screen.s_Dpi = dpi; }
 		public static void Pause(bool paused) { foreach (var c in World()) if (c is MonoBehaviour) Call(c, "OnApplicationPause", paused, true); }
 		public static void Quit() { foreach (var c in World()) if (c is MonoBehaviour) Call(c, "OnApplicationQuit"); PlayerPrefs.Save(); }

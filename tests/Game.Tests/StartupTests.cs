@@ -275,6 +275,9 @@ namespace Game.Tests {
 			PlayerPrefs.Save();
 			Restart();
 			Assert.Equal(MageAppUILang.en, AppState.instance.currentLang);
+			// The default follows a supported device language.
+			Engine.SetSystemLanguage(SystemLanguage.Russian);
+			Assert.Equal(MageAppUILang.ru, AppState.instance.defaultLang);
 		}
 
 		[Fact]
@@ -411,6 +414,13 @@ namespace Game.Tests {
 				Assert.Equal(2, Count("GetFullVersionButton", "close"));
 				Assert.Single(Engine.openedUrls);
 				Assert.False(InAppProducts.instance.GetUnlock(Pack2));
+
+				// With the full version installed, the buy button switches to it without the gate.
+				Engine.installedApps.Add("com.example.kids");
+				OpenGfv(app);
+				Tap(BuyButton);
+				Assert.Null(Object.FindObjectOfType<ParentalGateUIView>());
+				Assert.Equal("com.example.kids://", Engine.openedUrls[1]);
 				NoErrors();
 			}
 		}
