@@ -566,7 +566,7 @@ public class AppSettings : BaseScriptableObject<FullInspector.FullSerializerSeri
                 }
                 // This mirrors the choice in fullVersionAppId and returns the short id, not the
                 // prefixed identifier.
-                return !_usingLiteFullModel || _activeAppType != MageAppType.freemium ?
+                return _usingLiteFullModel || _activeAppType != MageAppType.freemium ?
                     _shortBundleIds [MageAppType.paid] :
                     _shortBundleIds [MageAppType.freemium];
             }

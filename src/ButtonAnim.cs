@@ -269,9 +269,6 @@ public class ButtonAnim : MonoBehaviour
 	
 	void Disable ()
 	{
-		// Target is cleared here, so a Target set in the inspector applies to the first animation
-		// only. Later runs use this transform.
-		Target = null;
 		_enable = false;
 		_scale = Vector3.one;
 		_transform = null;

@@ -32,6 +32,7 @@ public class ELTELIO_MoveToScript : MonoBehaviour {
 		delay = _delay;
 		ignoreZ = _ignoreZ;
 		ELTELIO_MT = _ELTELIO_MT;
+		now = go.transform.position;
 		canEx = true;
 	}
 	public void DonSendEvent(){
@@ -68,8 +69,8 @@ public class ELTELIO_MoveToScript : MonoBehaviour {
 	}
 	void OnDestroy(){
 		// Removing the object or this component before the move ends calls DestroyBeforeFinish on
-		// the action.
-		if(noDestryReaction){ return; }
+		// the action, unless the action's state has been left (DonSendEvent).
+		if(noDestryReaction || !sendEvent){ return; }
 		if(ELTELIO_MT != null){
 			ELTELIO_MT.DestroyBeforeFinish();
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the aspect ratio on screen during play. It also sets the target frame rate to 60 when it
+/// Shows the aspect ratio on screen, in play mode or in the editor. It also sets the target frame rate to 60 when it
 /// starts.
 /// </summary>
 [ExecuteInEditMode]
@@ -30,13 +30,13 @@ public class MgAspect : MonoBehaviour
 	
 	void OnGUI ()
 	{
-		// isShowAspectInEditor and updateInterval are not read here, so the label only ever shows
-		// in play mode.
 		if(Application.isPlaying)
 		{
 			if(isShowAspectInGame)
 				show();
 		}
+		else if(isShowAspectInEditor)
+			show();
 	}
 
 

@@ -4,11 +4,11 @@ public static class RZ_JSONParser
 
 {
     /// <summary>
-    /// Always returns the name of MageAppUILang.ru, whatever the device language.
+    /// Returns the MageAppUILang name of the device language.
     /// </summary>
     public static string GetSystemLanguage()
     {
-        var mageLang = MageAppUILang.ru;
+        var mageLang = UnityEngine.Application.systemLanguage.ToMageAppUILang();
         return (System.Enum.GetName(mageLang.GetType(), mageLang));
     }
 }

@@ -204,6 +204,7 @@ namespace Game.Tests {
 
 		[Fact]
 		public void J41_SimpleTriggers() {
+			MainCamera();
 			var panel = Hero("Panel");
 			var anim = panel.GetComponent<Animation>();
 			panel.AddComponent<PlayAnimation>();
@@ -234,23 +235,32 @@ namespace Game.Tests {
 			click.owner = new FsmOwnerDefault(); click.NeedToBounce = true;
 			audioPlay.obj = new FsmOwnerDefault();
 			isPlaying.gameObject = Target(panel); isPlaying.result = playing;
-			clip.clipName = "Walk"; clip.finishEvent = new FsmEvent("DONE");
+			clip.clipName = "Walk"; clip.volume = 0.5f; clip.speed = 2f; clip.finishEvent = new FsmEvent("DONE");
 			random.gameObject = new FsmOwnerDefault(); random.finishedEvent = new FsmEvent("END");
 			random.audioClips = new[] { AudioClip.Create("Boing", 1000, 1, 1000, false) };
 			Tick();
 			// The click bounced the parent with its default clip and played the button's own source.
 			Assert.True(anim.IsPlaying("Walk"));
 			Assert.True(playing.Value);
-			Assert.Equal(new[] { "Tap" }, Engine.playedSounds);
-			Tick(57);
+			Tick();
+			// The clip plays at its volume and speed and ends in half its second.
+			Assert.Equal(new[] { "Tap", "Walk" }, Engine.playedSounds);
+			var walkSound = Camera.main.GetComponentInChildren<AudioSource>();
+			Assert.Equal(0.5f, walkSound.volume);
+			Assert.Equal(2f, walkSound.pitch);
+			Tick(27);
 			Assert.Equal("Clip", pm.Fsm.ActiveStateName);
 			Tick(5);
 			Assert.Equal("Random", pm.Fsm.ActiveStateName);
-			Assert.Equal("Boing", Engine.playedSounds[1]);
+			Assert.Equal("Boing", Engine.playedSounds[2]);
 			Tick(55);
 			Assert.Equal("Random", pm.Fsm.ActiveStateName);
 			Tick(8);
 			Assert.Equal("End", pm.Fsm.ActiveStateName);
+			// After the level's first second a click is heard.
+			new GameObject("Late").AddComponent<PlayMakerFSM>().Fsm.AddState("Click", new Caltavel_Click { owner = new FsmOwnerDefault() });
+			Tick();
+			Assert.Equal("Click", Engine.playedSounds[3]);
 		}
 
 		[Fact]

@@ -49,6 +49,11 @@ namespace Game.Tests {
 			asp.isInverted = true;
 			Tick();
 			Assert.Equal(new[] { "  " + 0.5625f + " " }, Engine.guiLabels);
+			// In play mode only isShowAspectInGame shows it; isShowAspectInEditor is for the editor.
+			asp.isShowAspectInGame = false;
+			asp.isShowAspectInEditor = true;
+			Tick();
+			Assert.Empty(Engine.guiLabels);
 			Assert.DoesNotContain(Engine.log, l => l.StartsWith("Error:"));
 		}
 

@@ -193,6 +193,16 @@ namespace Game.Tests {
 			Assert.Equal(new[] { "a start", "a finish" }, log);
 			Assert.Equal(1f, a.transform.localScale.x, 2);
 			Assert.False(app.lockWidgets);
+			// A Target bounces in place of the button, on every tap.
+			a.Target = new GameObject("target");
+			for (var i = 0; i < 2; i++) {
+				Press(center);
+				Assert.Equal(new Vector3(1.2f, 1.2f, 1f), a.Target.transform.localScale);
+				Release(center);
+				Tick(8);
+				Assert.Equal(Vector3.one, a.transform.localScale);
+				Tick(20);
+			}
 		}
 
 		[Fact]

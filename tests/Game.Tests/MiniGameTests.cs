@@ -429,7 +429,7 @@ namespace Game.Tests {
 			// ELTELIO_MoveTo with stopOnExit stops where it is when its state is left.
 			var m = Go("m");
 			var mv = new ELTELIO_MoveTo();
-			var pm = Fsm(m, "Move", mv, "Stopped", "Done", "*:STOP:Stopped", "Move:DONE:Done");
+			var pm = Fsm(m, "Move", mv, "Stopped", "Done", "*:STOP:Stopped", "Move:DONE:Done", "Stopped:DONE:Done");
 			mv.Move_To_Position = new Vector3(10f, 0f, 0f);
 			mv.time = 1f;
 			mv.stopOnExit = true;
@@ -460,6 +460,29 @@ namespace Game.Tests {
 			Assert.Equal("Next", px.ActiveStateName);
 			Assert.Equal(5f, x.transform.position.x);
 			Assert.Equal(new Vector3(1f, 1f, 0f), GameObject.Find("f").transform.position);
+
+			// With ignore_Z the z it started with is kept while it moves; once a move has finished, a later
+			// entry left early sends nothing into the FSM.
+			var m2 = Go("m2");
+			m2.transform.position = new Vector3(0f, 0f, 3f);
+			var mv2 = new ELTELIO_MoveTo();
+			var p2 = Fsm(m2, "Move", mv2, "Done", "Other", "Move:DONE:Done", "*:GO:Move", "*:LEAVE:Other", "Other:DONE:Done");
+			mv2.Move_From_Position = Vector3.zero;
+			mv2.Move_To_Position = new Vector3(10f, 0f, 0f);
+			mv2.time = 1f;
+			mv2.ignore_Z = true;
+			mv2.FinisEvent = Ev("DONE");
+			Tick(31);
+			Assert.Equal(3f, m2.transform.position.z);
+			Assert.InRange(m2.transform.position.x, 4f, 6f);
+			Tick(40);
+			Assert.Equal("Done", p2.ActiveStateName);
+			p2.SendEvent("GO");
+			Tick(10);
+			p2.SendEvent("LEAVE");
+			Tick(90);
+			Assert.Null(m2.GetComponent<ELTELIO_MoveToScript>());
+			Assert.Equal("Other", p2.ActiveStateName);
 		}
 
 		[Fact]
@@ -513,7 +536,7 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void Fades_FromCurrentAlphaAndStopAtRendererless() {
+		public void Fades_FromCurrentAlphaAndSkipRendererless() {
 			var a = Go("a");
 			var r = Drawn<MeshRenderer>(a);
 			r.material.color = new Color(1f, 1f, 1f, 0.6f);
@@ -535,7 +558,7 @@ namespace Game.Tests {
 			Assert.Equal(0f, r.material.color.a);
 			pm.SendEvent("SET");
 			Assert.Equal(0.8f, r.material.color.a);
-			Assert.Equal(1f, b.GetComponent<Renderer>().material.color.a);
+			Assert.Equal(0.8f, b.GetComponent<Renderer>().material.color.a);
 		}
 
 		[Fact]

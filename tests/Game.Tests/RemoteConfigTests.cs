@@ -127,7 +127,7 @@ namespace Game.Tests {
 		public void J15_RateConfig() {
 			var updates = 0;
 			Messenger.AddListener(RateUIViewModeLoader.UPDATE_MESSAGE, () => updates++);
-			Rating("{\"AppConfig\":{\"ru\":true,\"mode\":\"SafeShort\",\"startFrequency\":2,\"regularFrequency\":3}}");
+			Rating("{\"AppConfig\":{\"en\":true,\"mode\":\"SafeShort\",\"startFrequency\":2,\"regularFrequency\":3}}");
 			Assert.Equal(1, updates);
 			Assert.Equal(Mode.SafeShort, RateUIViewModeLoader.mode);
 			Assert.Equal("SafeShort", PlayerPrefs.GetString("RateViewMode"));
@@ -248,6 +248,10 @@ namespace Game.Tests {
 
 		[Fact]
 		public void RateConfig_LanguageSwitchAndUnknownMode() {
+			// An English device has no entry of its own and takes the default; a Russian one reads its "ru".
+			Rating("{\"AppConfig\":{\"ru\":false,\"default\":true,\"mode\":\"SafeShort\"}}");
+			Assert.Equal(Mode.SafeShort, RateUIViewModeLoader.mode);
+			Engine.SetSystemLanguage(SystemLanguage.Russian);
 			Rating("{\"AppConfig\":{\"ru\":false,\"default\":true,\"mode\":\"SafeShort\"}}");
 			Assert.Equal(Mode.Nothing, RateUIViewModeLoader.mode);
 			Assert.Equal("Nothing", PlayerPrefs.GetString("RateViewMode"));

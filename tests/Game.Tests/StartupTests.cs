@@ -130,6 +130,11 @@ namespace Game.Tests {
 			Assert.Equal("com.example.kidslite", info.appId);
 			Assert.Equal("com.example.kids", info.fullVersionAppId);
 			Assert.Equal(StoreUri, info.GetFullVersionUri());
+			// The full version's short id chooses as fullVersionAppId does, in a freemium build too.
+			JsonUtility.FromJsonOverwrite("{\"_activeAppType\":\"freemium\"}", info);
+			Assert.Equal("com.example.kids", info.fullVersionAppId);
+			Assert.Equal("kids", info.fullVersionShortBundleId);
+			JsonUtility.FromJsonOverwrite("{\"_activeAppType\":\"free\"}", info);
 			Assert.True(info.trackFullVersion);
 			Assert.Equal(2, settings.scene.bannerIndex);
 			Assert.True(settings.pns.enabled);

@@ -216,7 +216,7 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void SetPropertyWithTest_FalseCheckWritesNothing() {
+		public void SetPropertyWithTest_WritesOnlyWhileCheckIsTrue() {
 			var col = new GameObject("c").AddComponent<BoxCollider>();
 			var pm = Fsm(col.gameObject, Act<SetPropertyWithTest>(x => {
 				x.check = false; x.targetProperty.TargetObject = col;
@@ -225,6 +225,17 @@ namespace Game.Tests {
 			Tick();
 			Assert.True(col.enabled);
 			Assert.Equal("Done", pm.ActiveStateName);
+			// With everyFrame it writes only on the frames while check is true.
+			var check = new FsmBool();
+			Fsm(new GameObject("e"), Act<SetPropertyWithTest>(x => {
+				x.check = check; x.everyFrame = true; x.targetProperty.TargetObject = col;
+				x.targetProperty.PropertyName = "enabled"; x.targetProperty.BoolParameter = false;
+			}));
+			Tick(2);
+			Assert.True(col.enabled);
+			check.Value = true;
+			Tick();
+			Assert.False(col.enabled);
 		}
 	}
 }

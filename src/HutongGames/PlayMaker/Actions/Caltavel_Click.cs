@@ -15,6 +15,7 @@ namespace HutongGames.PlayMaker.Actions
 		if (clip!=null)
 			if (Time.timeSinceLevelLoad>1)
 				{
+				 MgAudioHelper.Play(clip);
 				}
 		// The bounce plays the Animation on the parent and is skipped while it is already playing,
 		// so quick clicks don't restart it.

@@ -12,7 +12,7 @@ namespace HutongGames.PlayMaker.Actions
 	private float length, time;
 	
 	/// <summary>
-	/// The clip is never played here; only its length is used to time finishEvent.
+	/// Plays the clip with volume and speed; finishEvent follows once it has played at that speed.
 	/// </summary>
 	public override void OnEnter()
 		{
@@ -23,8 +23,9 @@ namespace HutongGames.PlayMaker.Actions
 		 
 		 else
 			{
-			 length = clip.length;
+			 length = clip.length / speed.Value;
 			 time = 0;
+			 MgAudioHelper.Play(clip, volume.Value, false, speed.Value);
 			 
 			 Fsm.Event(startEvent);
 			 // With no finishEvent the action ends at once; otherwise OnUpdate sends it after the

@@ -32,10 +32,9 @@ namespace HutongGames.PlayMaker.Actions
 		for (int i =0; i< objs.Length;i++ )
 		{
 			GameObject go = objs[i].Value;
-			// The first object without a Renderer ends the loop, so later objects keep their
-			// alpha.
+			// An object without a Renderer is skipped.
 			if (go.GetComponent<Renderer> () ==null)
-				break;
+				continue;
 			
 			Color c = go.GetComponent<Renderer> ().material.color;
 			c.a = alpha.Value;

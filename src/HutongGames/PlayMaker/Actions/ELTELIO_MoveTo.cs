@@ -120,6 +120,7 @@ namespace HutongGames.PlayMaker.Actions
 				delay = delay_.Value;
 
 			now = _go.transform.position;
+			sendStop = true;
 
 			// A new component is added on every entry. It is removed on exit only when stopOnExit
 			// is set.
@@ -132,8 +133,8 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnExit()
 		{
-			// sendStop is cleared by FinishMove and DestroyBeforeFinish, so DonSendEvent is called
-			// only if neither of them has run.
+			// sendStop is set on entry and cleared by FinishMove and DestroyBeforeFinish, so
+			// DonSendEvent is called only if neither of them has run since.
 			if (sendStop && component != null)
 				component.DonSendEvent();
 

@@ -4,14 +4,14 @@ using UnityEngine;
 namespace HutongGames.PlayMaker.Actions
 {
     /// <summary>
-    /// Writes targetProperty on entry only when check is true.
+    /// Writes targetProperty on entry, and with everyFrame on every frame, only while check is true.
     /// </summary>
     [ActionCategory(ActionCategory.UnityObject), Tooltip("Sets the value of any public property or field on the targeted Unity Object. E.g., Drag and drop any component attached to a Game Object to access its properties.")]
     public class SetPropertyWithTest : FsmStateAction
     {
         public FsmProperty targetProperty;
         /// <summary>
-        /// check is read once, in OnEnter. Changing it later has no effect on this entry.
+        /// check is read on entry and, with everyFrame, on every frame.
         /// </summary>
         [UIHint(UIHint.Variable)] public FsmBool check;
         public bool everyFrame;
@@ -37,8 +37,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            // The per-frame write ignores check, so it keeps writing even while check is false.
-            if(everyFrame)
+            if(everyFrame && check.Value)
                 targetProperty.SetValue();
 
         }
