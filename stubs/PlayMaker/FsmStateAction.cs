@@ -17,8 +17,6 @@ namespace HutongGames.PlayMaker {
 		public virtual void OnLateUpdate() { }
 		public virtual void OnExit() { }
 		public virtual void OnDrawActionGizmos() { }
-		// The hook for an event the FSM receives while this action runs; true when the action used it.
-		public virtual bool Event(FsmEvent fsmEvent) { return false; }
 
 		public void Finish() {
 			Finished = true;

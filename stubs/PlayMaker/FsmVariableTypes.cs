@@ -57,21 +57,18 @@ namespace HutongGames.PlayMaker {
 	[Serializable]
 	public class FsmColor : NamedVariable {
 		public Color Value;
-		public static implicit operator FsmColor(Color value) { return new FsmColor { Value = value }; }
 		public override string ToString() { return Value.ToString(); }
 	}
 
 	[Serializable]
 	public class FsmRect : NamedVariable {
 		public Rect Value;
-		public static implicit operator FsmRect(Rect value) { return new FsmRect { Value = value }; }
 		public override string ToString() { return Value.ToString(); }
 	}
 
 	[Serializable]
 	public class FsmQuaternion : NamedVariable {
 		public Quaternion Value;
-		public static implicit operator FsmQuaternion(Quaternion value) { return new FsmQuaternion { Value = value }; }
 		public override string ToString() { return Value.ToString(); }
 	}
 
@@ -92,14 +89,12 @@ namespace HutongGames.PlayMaker {
 	[Serializable]
 	public class FsmMaterial : NamedVariable {
 		public Material Value;
-		public static implicit operator FsmMaterial(Material value) { return new FsmMaterial { Value = value }; }
 		public override string ToString() { return Value == null ? "None" : Value.ToString(); }
 	}
 
 	[Serializable]
 	public class FsmTexture : NamedVariable {
 		public Texture Value;
-		public static implicit operator FsmTexture(Texture value) { return new FsmTexture { Value = value }; }
 		public override string ToString() { return Value == null ? "None" : Value.ToString(); }
 	}
 }

@@ -18,10 +18,6 @@ public class PlayMakerFSM : MonoBehaviour {
 			if (f != null && f.enabled && f.gameObject.activeInHierarchy) f.SendEvent(fsmEventName);
 	}
 
-	public static void BroadcastEvent(FsmEvent fsmEvent) {
-		if (fsmEvent != null) BroadcastEvent(fsmEvent.Name);
-	}
-
 	public void SendEvent(string eventName) {
 		fsm.Event(eventName);
 	}

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace UnityEngine.Analytics {
 	public static class Analytics {
-		public static void CustomEvent(string customEventName) { CustomEvent(customEventName, null); }
 		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) {
 			Dictionary<string, object> data = eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData);
 			Engine.analytics.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, data));

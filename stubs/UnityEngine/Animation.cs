@@ -8,7 +8,6 @@ namespace UnityEngine {
 
 	public class AnimationClip : Object {
 		public float length { get; internal set; }
-		public bool legacy { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		// The clip lasts until the last key of its curves (no values are applied).
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) {
@@ -72,7 +71,6 @@ namespace UnityEngine {
 			m_States.Add(new AnimationState(clip, newName, m_WrapMode != WrapMode.Default ? m_WrapMode : clip.wrapMode));
 		}
 		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
-		public void RemoveClip(AnimationClip clip) { m_States.RemoveAll(s => s.clip == clip); }
 		public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
 
 		public bool isPlaying { get { Auto(); return m_States.Exists(s => s.enabled); } }
@@ -99,7 +97,6 @@ namespace UnityEngine {
 
 
 		public void Stop() { autoDone = true; foreach (var s in m_States) s.Stop(); }
-		public void Stop(string name) { autoDone = true; this[name]?.Stop(); }
 		public void Sample() { }
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States).GetEnumerator(); }

@@ -51,28 +51,6 @@ namespace UnityEngine {
 		public int length { get { return m_Curve.Length; } }
 		public Keyframe this[int index] { get { return m_Curve[index]; } }
 
-		public int AddKey(float time, float value) {
-			int i = AddKey(new Keyframe(time, value));
-			if (i >= 0 && m_Curve.Length > 1) {
-				Keyframe a = m_Curve[Math.Max(i - 1, 0)], b = m_Curve[Math.Min(i + 1, m_Curve.Length - 1)];
-				float s = b.time != a.time ? (b.value - a.value) / (b.time - a.time) : 0f;
-				m_Curve[i].inTangent = s;
-				m_Curve[i].outTangent = s;
-			}
-			return i;
-		}
-		public int AddKey(Keyframe key) {
-			foreach (Keyframe k in m_Curve) if (k.time == key.time) return -1;
-			List<Keyframe> l = new List<Keyframe>(m_Curve) { key };
-			keys = l.ToArray();
-			return Array.IndexOf(m_Curve, key);
-		}
-		public void RemoveKey(int index) {
-			List<Keyframe> l = new List<Keyframe>(m_Curve);
-			l.RemoveAt(index);
-			m_Curve = l.ToArray();
-		}
-
 		public float Evaluate(float time) {
 			int n = m_Curve.Length;
 			if (n == 0) return 0f;

@@ -9,7 +9,6 @@ namespace UnityEngine {
 		public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
 		public static string persistentDataPath { get { return Engine.persistentDataPath; } }
 		public static string loadedLevelName { get { return SceneManager.s_Name; } }
-		public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
 		public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
 		public static void OpenURL(string url) { Engine.openedUrls.Add(url); Debug.Log("Application.OpenURL: " + url); }
 		public static void Quit() { Engine.quitCount++; Debug.Log("Application.Quit"); }

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
+	public abstract class PropertyAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
@@ -22,7 +22,6 @@ namespace UnityEngine {
 
 	public sealed class TextAreaAttribute : PropertyAttribute {
 		public readonly int minLines, maxLines;
-		public TextAreaAttribute() : this(3, 3) { }
 		public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
 	}
 
@@ -30,14 +29,11 @@ namespace UnityEngine {
 	public sealed class RequireComponent : Attribute {
 		public Type m_Type0, m_Type1, m_Type2;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute {
 		public AddComponentMenu(string menuName) { }
-		public AddComponentMenu(string menuName, int order) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

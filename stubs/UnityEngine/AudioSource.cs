@@ -29,7 +29,6 @@ namespace UnityEngine {
 		float Duration(AudioClip c) { return c.length / Mathf.Max(Mathf.Abs(m_Pitch), 0.0001f); }
 
 		public void Play() { PlayDelayed(0f); }
-		public void Play(ulong delay) { PlayDelayed(delay / 44100f); }
 		public void PlayDelayed(float delay) {
 			started = true;
 			if (m_audioClip == null) return;

@@ -11,7 +11,6 @@ namespace UnityEngine {
 		[SerializeField] float m_OrthographicSize = 5f;
 		[SerializeField] float m_FieldOfView = 60f;
 		[SerializeField] float m_NearClipPlane = 0.3f;
-		[SerializeField] float m_Depth;
 		[SerializeField] Rect m_NormalizedViewPortRect = new Rect(0f, 0f, 1f, 1f);
 		float m_Aspect = -1f;
 
@@ -38,7 +37,6 @@ namespace UnityEngine {
 		public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
 		public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
 		public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-		public float depth { get => m_Depth; set => m_Depth = value; }
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get => m_NormalizedViewPortRect; set => m_NormalizedViewPortRect = value; }
 
@@ -54,7 +52,6 @@ namespace UnityEngine {
 			get { if (m_Aspect > 0f) return m_Aspect; var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
 			set { m_Aspect = value; }
 		}
-		public void ResetAspect() { m_Aspect = -1f; }
 
 		Vector3 HalfExtent(float z) {
 			float h = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);

@@ -34,14 +34,6 @@ namespace UnityEngine {
 		internal override Bounds LocalBounds() { return new Bounds(center, size); }
 	}
 
-	public class SphereCollider : Collider {
-		[SerializeField] Vector3 m_Center;
-		[SerializeField] float m_Radius = 0.5f;
-		public Vector3 center { get => m_Center; set => m_Center = value; }
-		public float radius { get => m_Radius; set => m_Radius = value; }
-		internal override Bounds LocalBounds() { return new Bounds(m_Center, Vector3.one * m_Radius * 2f); }
-	}
-
 	public class CapsuleCollider : Collider {
 		[SerializeField] Vector3 m_Center;
 		[SerializeField] float m_Radius = 0.5f;
@@ -61,9 +53,7 @@ namespace UnityEngine {
 
 	public class Collider2D : Behaviour {
 		[SerializeField] Vector2 m_Offset;
-		[SerializeField] bool m_IsTrigger;
 		public Vector2 offset { get => m_Offset; set => m_Offset = value; }
-		public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
 		public virtual Bounds bounds { get { return new Bounds(transform.TransformPoint(m_Offset), Vector3.zero); } }
 		internal virtual bool Contains(Vector2 local) { return false; }
 
@@ -74,13 +64,6 @@ namespace UnityEngine {
 		}
 
 		internal virtual bool EngineHitTest(Vector3 worldPoint) { return enabled && OverlapPoint(worldPoint); }
-	}
-
-	public class BoxCollider2D : Collider2D {
-		[SerializeField] Vector2 m_Size = Vector2.one;
-		public Vector2 size { get => m_Size; set => m_Size = value; }
-		internal override bool Contains(Vector2 p) { return Mathf.Abs(p.x) <= m_Size.x * 0.5f && Mathf.Abs(p.y) <= m_Size.y * 0.5f; }
-		public override Bounds bounds { get { return Renderer.ToWorld(transform, new Bounds(offset, m_Size)); } }
 	}
 
 	public class CircleCollider2D : Collider2D {
@@ -101,18 +84,10 @@ namespace UnityEngine {
 	public class PolygonCollider2D : Collider2D {
 		[SerializeField] List<Vector2[]> m_Paths = new List<Vector2[]>();
 
-		public int pathCount {
-			get { return m_Paths.Count; }
-			set {
-				if (value < m_Paths.Count) m_Paths.RemoveRange(value, m_Paths.Count - value);
-				while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]);
-			}
-		}
 		public Vector2[] points {
 			get { return m_Paths.Count > 0 ? (Vector2[])m_Paths[0].Clone() : new Vector2[0]; }
 			set { if (m_Paths.Count == 0) m_Paths.Add(null); m_Paths[0] = (Vector2[])value.Clone(); }
 		}
-		public Vector2[] GetPath(int index) { return (Vector2[])m_Paths[index].Clone(); }
 
 		// Even-odd rule over all paths.
 		internal override bool Contains(Vector2 p) {

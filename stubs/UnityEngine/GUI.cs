@@ -1,13 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): immediate-mode GUI (GUI.Button answers the simulated click; nothing drawn), GUILayout, GUIStyle, GUIContent.
 namespace UnityEngine {
-	public class GUIContent {
-		public static readonly GUIContent none = new GUIContent("");
-		public string text;
-		public string tooltip;
-		public GUIContent() : this("") { }
-		public GUIContent(string text) { this.text = text; }
-		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-	}
+	public class GUIContent { }
 
 	public class GUIStyleState {
 		public Color textColor = Color.black;
@@ -16,8 +9,6 @@ namespace UnityEngine {
 	public class GUIStyle {
 		public GUIStyleState normal = new GUIStyleState();
 		public int fontSize;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
 	}
 
 	public sealed class GUILayoutOption { }
@@ -25,9 +16,6 @@ namespace UnityEngine {
 	public static class GUI {
 		// True when the left button went down this frame inside the rect (GUI space: y from the top).
 		public static bool Button(Rect position, string text) { return Clicked(position); }
-		public static bool Button(Rect position, GUIContent content) { return Clicked(position); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(position); }
-		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Clicked(position); }
 
 		static bool Clicked(Rect r) {
 			var m = Input.mousePosition;
@@ -36,7 +24,6 @@ namespace UnityEngine {
 	}
 
 	public static class GUILayout {
-		public static void Label(string text, params GUILayoutOption[] options) { Engine.guiLabels.Add(text); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Engine.guiLabels.Add(text); }
 	}
 }

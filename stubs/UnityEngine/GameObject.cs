@@ -29,7 +29,6 @@ namespace UnityEngine {
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public bool CompareTag(string tag) { return m_Tag == tag; }
 		public bool activeSelf { get { return m_ActiveSelf; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool activeInHierarchy {
 			get { return !m_Destroyed && !m_Template && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
 		}
@@ -64,7 +63,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) return t; return default(T); }
 		public Component GetComponent(Type type) { foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
-		public Component GetComponent(string type) { foreach (var c in m_Components) if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.m_Destroyed) return c; return null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); GetComponents(l); return l.ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) results.Add(t); }
 		public Component[] GetComponents(Type type) { return m_Components.FindAll(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray(); }
@@ -84,16 +82,9 @@ namespace UnityEngine {
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { var a = Search(typeof(T), true, includeInactive, true); return a.Length > 0 ? (T)(object)a[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { var a = Search(type, true, false, true); return a.Length > 0 ? a[0] : null; }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { var a = Search(type, true, includeInactive, true); return a.Length > 0 ? a[0] : null; }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(Search(typeof(T), true, includeInactive, false)); }
 		public Component[] GetComponentsInChildren(Type type) { return Search(type, true, false, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Search(type, true, includeInactive, false); }
-		public T GetComponentInParent<T>() { var a = Search(typeof(T), false, true, true); return a.Length > 0 ? (T)(object)a[0] : default(T); }
-		public Component GetComponentInParent(Type type) { var a = Search(type, false, true, true); return a.Length > 0 ? a[0] : null; }
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(Search(typeof(T), false, includeInactive, false)); }
 
 		public static GameObject Find(string name) {
 			if (name.Contains("/")) {
@@ -108,24 +99,17 @@ namespace UnityEngine {
 			foreach (var go in Engine.objects.ToArray()) if (go.m_Name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.FindAll(g => g.m_Tag == tag && g.activeInHierarchy).ToArray(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Deliver(new[] { this }, methodName, value, options); }
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) {
 			var l = new List<GameObject>();
 			for (var t = m_Transform; t != null; t = t.m_Parent) l.Add(t.gameObject);
 			Deliver(l, methodName, value, options);
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) {
 			var l = new List<GameObject>();
 			Collect(l);

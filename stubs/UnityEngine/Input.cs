@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Input (read side of the state the host sets through Engine), Touch, TouchPhase, KeyCode.
+// Stand-in for the Unity engine (UnityEngine): Input (read side of the state the host sets through Engine), KeyCode.
 using System;
 using System.Collections.Generic;
 
@@ -14,37 +14,11 @@ namespace UnityEngine {
 		public static bool GetMouseButton(int button) { return !Off && s_Mouse[button]; }
 		public static bool GetMouseButtonDown(int button) { return !Off && s_MouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return !Off && s_MouseUp[button]; }
-		public static bool GetKey(KeyCode key) { return !Off && s_Keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return !Off && s_KeysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !Off && s_KeysUp.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Key(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Key(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Key(name)); }
 		public static int touchCount { get { return Engine.touchCount; } }
 		public static Vector3 acceleration { get { return Engine.acceleration; } }
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static void ResetInputAxes() { s_ResetFrame = Time.frameCount; }
-
-		public static Touch GetTouch(int index) {
-			if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
-			var phase = s_MouseDown[0] ? TouchPhase.Began : s_MouseUp[0] ? TouchPhase.Ended : TouchPhase.Stationary;
-			return new Touch { fingerId = index, position = s_MousePosition, phase = phase, tapCount = 1 };
-		}
-		public static Touch[] touches { get { var a = new Touch[touchCount]; for (int i = 0; i < a.Length; i++) a[i] = GetTouch(i); return a; } }
-
-		static KeyCode Key(string name) {
-			var n = name.Trim().ToLowerInvariant();
-			if (n.Length == 1 && char.IsDigit(n[0])) return KeyCode.Alpha0 + (n[0] - '0');
-			switch (n) {
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "enter": return KeyCode.KeypadEnter;
-			}
-			if (Enum.TryParse(n.Replace(" ", ""), true, out KeyCode k)) return k;
-			throw new ArgumentException("Input Key named: " + name + " is unknown");
-		}
 
 		internal static void EndFrame() {
 			Array.Clear(s_MouseDown, 0, 3); Array.Clear(s_MouseUp, 0, 3);
@@ -56,17 +30,6 @@ namespace UnityEngine {
 			Array.Clear(s_Mouse, 0, 3); EndFrame(); s_Keys.Clear();
 			s_ResetFrame = -1; multiTouchEnabled = true;
 		}
-	}
-
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-	public struct Touch {
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode {

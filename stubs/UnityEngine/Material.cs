@@ -14,12 +14,10 @@ namespace UnityEngine {
 
 		public void Clear() { props.Clear(); }
 		public void SetFloat(string name, float value) { props[name] = value; }
-		public void SetInt(string name, int value) { props[name] = (float)value; }
 		public void SetColor(string name, Color value) { props[name] = value; }
 		public void SetVector(string name, Vector4 value) { props[name] = value; }
 		public void SetTexture(string name, Texture value) { props[name] = value; }
 		public float GetFloat(string name) { return Get(name, 0f); }
-		public int GetInt(string name) { return (int)Get(name, 0f); }
 		public Color GetColor(string name) { return Get(name, default(Color)); }
 		public Vector4 GetVector(string name) { return Get(name, default(Vector4)); }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
@@ -49,14 +47,10 @@ namespace UnityEngine {
 
 		public bool HasProperty(string name) { return name == "_Color" || name == "_MainTex" || values.props.ContainsKey(name); }
 		public void SetFloat(string name, float value) { values.SetFloat(name, value); }
-		public void SetInt(string name, int value) { values.SetInt(name, value); }
 		public void SetColor(string name, Color value) { values.SetColor(name, value); }
-		public void SetVector(string name, Vector4 value) { values.SetVector(name, value); }
 		public void SetTexture(string name, Texture value) { values.SetTexture(name, value); }
 		public float GetFloat(string name) { return values.GetFloat(name); }
-		public int GetInt(string name) { return values.GetInt(name); }
 		public Color GetColor(string name) { return values.Get(name, name == "_Color" ? Color.white : default(Color)); }
-		public Vector4 GetVector(string name) { return values.GetVector(name); }
 		public Texture GetTexture(string name) { return values.GetTexture(name); }
 	}
 }

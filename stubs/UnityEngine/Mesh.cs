@@ -1,25 +1,15 @@
-// Stand-in for the Unity engine (UnityEngine): Mesh (geometry arrays, bounds, normals) and MeshFilter.
+// Stand-in for the Unity engine (UnityEngine): Mesh (geometry arrays, bounds) and MeshFilter.
 namespace UnityEngine {
 	public class Mesh : Object {
 		Vector3[] m_Vertices = new Vector3[0];
 		int[] m_Triangles = new int[0];
-		Vector3[] m_Normals = new Vector3[0];
 		Vector2[] m_UV = new Vector2[0], m_UV2 = new Vector2[0];
-		Color[] m_Colors = new Color[0];
 
 		public Bounds bounds { get; set; }
 		public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set { m_Vertices = (Vector3[])value.Clone(); RecalculateBounds(); } }
 		public int[] triangles { get => (int[])m_Triangles.Clone(); set { m_Triangles = (int[])value.Clone(); RecalculateBounds(); } }
-		public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])value.Clone(); }
 		public Vector2[] uv { get => (Vector2[])m_UV.Clone(); set => m_UV = (Vector2[])value.Clone(); }
 		public Vector2[] uv2 { get => (Vector2[])m_UV2.Clone(); set => m_UV2 = (Vector2[])value.Clone(); }
-		public Color[] colors { get => (Color[])m_Colors.Clone(); set => m_Colors = (Color[])value.Clone(); }
-
-		public void Clear() {
-			m_Vertices = new Vector3[0]; m_Triangles = new int[0]; m_Normals = new Vector3[0];
-			m_UV = new Vector2[0]; m_UV2 = new Vector2[0]; m_Colors = new Color[0];
-			bounds = new Bounds();
-		}
 
 		public void RecalculateBounds() {
 			if (m_Vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -30,8 +20,8 @@ namespace UnityEngine {
 
 
 		internal Mesh Copy() {
-			return new Mesh { name = name + " Instance", m_Vertices = m_Vertices, m_Triangles = m_Triangles, m_Normals = m_Normals,
-				m_UV = m_UV, m_UV2 = m_UV2, m_Colors = m_Colors, bounds = bounds };
+			return new Mesh { name = name + " Instance", m_Vertices = m_Vertices, m_Triangles = m_Triangles,
+				m_UV = m_UV, m_UV2 = m_UV2, bounds = bounds };
 		}
 	}
 

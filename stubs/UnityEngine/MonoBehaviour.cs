@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): MonoBehaviour (coroutines, Invoke, print).
+// Stand-in for the Unity engine (UnityEngine): MonoBehaviour (coroutines, Invoke).
 using System.Collections;
 using System.Reflection;
 
@@ -6,7 +6,6 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCo(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value) {
 			var m = Engine.FindMethod(GetType(), methodName, value != null);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
@@ -29,7 +28,5 @@ namespace UnityEngine {
 		public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true; }
 
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + System.Math.Max(0f, time) }); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

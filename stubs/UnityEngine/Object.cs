@@ -35,9 +35,7 @@ namespace UnityEngine {
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!Dead(obj)) Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t))); }
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target) {
 			var go = target is Component c ? c.gameObject : target as GameObject;
@@ -57,16 +55,8 @@ namespace UnityEngine {
 			return r.ToArray();
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, new ClonePose(position, rotation)); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, false, new ClonePose(position, rotation)); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, false, new ClonePose(position, rotation)); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, false, new ClonePose(position, rotation)); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays, null); }
 
 		class ClonePose { public Vector3 p; public Quaternion r; public ClonePose(Vector3 p, Quaternion r) { this.p = p; this.r = r; } }
 

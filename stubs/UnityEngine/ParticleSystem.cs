@@ -9,13 +9,10 @@ namespace UnityEngine {
 
 		ParticleSystem[] Targets(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }
 
-		public void Play() { Play(true); }
 		public void Play(bool withChildren) { foreach (var p in Targets(withChildren)) { p.playing = true; p.paused = false; } }
-		public void Pause() { Pause(true); }
 		public void Pause(bool withChildren) { foreach (var p in Targets(withChildren)) { p.playing = false; p.paused = true; } }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { foreach (var p in Targets(withChildren)) p.playing = p.paused = false; }
-		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { }
 	}
 }

@@ -4,14 +4,10 @@ namespace UnityEngine {
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics {
-		public static bool Raycast(Ray ray) { return Raycast(ray, out _, float.PositiveInfinity, -1); }
-		public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, out _, maxDistance, -1); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, -1); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, -1); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			hitInfo = default(RaycastHit);
 			bool found = false;

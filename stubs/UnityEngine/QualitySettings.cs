@@ -8,9 +8,7 @@ namespace UnityEngine {
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = System.Math.Max(0, System.Math.Min(index, names.Length - 1)); }
 		public static void IncreaseLevel() { SetQualityLevel(s_Level + 1); }
-		public static void IncreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(s_Level + 1); }
 		public static void DecreaseLevel() { SetQualityLevel(s_Level - 1); }
-		public static void DecreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(s_Level - 1); }
 		internal static void ResetState() { s_Level = 2; vSyncCount = 0; }
 	}
 }

@@ -14,11 +14,6 @@ namespace UnityEngine {
 			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
 		}
 
-		public Material[] sharedMaterials {
-			get { return (Material[])m_Materials.Clone(); }
-			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-		}
-
 		Material Own(int i) {
 			var m = m_Materials[i];
 			if (m == null || m.owner == this) return m;
@@ -73,10 +68,6 @@ namespace UnityEngine {
 	public class LineRenderer : Renderer {
 		[SerializeField] List<Vector3> m_Positions = new List<Vector3> { Vector3.zero, new Vector3(0f, 0f, 1f) };
 		[SerializeField] bool m_UseWorldSpace = true;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
 		public bool useWorldSpace { get => m_UseWorldSpace; set => m_UseWorldSpace = value; }
 
 		public int positionCount {

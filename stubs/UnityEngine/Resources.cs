@@ -38,7 +38,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
 
@@ -141,7 +140,6 @@ namespace UnityEngine {
 
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public class ResourceRequest : AsyncOperation {

@@ -8,8 +8,6 @@ namespace UnityEngine {
 		public static float dpi { get { return s_Dpi; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static bool fullScreen { get; set; } = true;
-		public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; fullScreen = fullscreen; }
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
 		internal static void ResetState() { sleepTimeout = SleepTimeout.SystemSetting; fullScreen = true; }
 	}
 

@@ -6,8 +6,6 @@ namespace UnityEngine {
 	public class TextAsset : Object {
 		byte[] data;
 
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 
 		public byte[] bytes { get { return data; } }
@@ -48,7 +46,6 @@ namespace UnityEngine {
 	}
 
 	public class Font : Object {
-		public Font() { }
 		public Font(string name) { this.name = name; }
 
 		public Material material { get; set; }

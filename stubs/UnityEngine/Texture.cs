@@ -31,9 +31,6 @@ namespace UnityEngine {
 		public void SetPixel(int x, int y, Color color) {
 			if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = color;
 		}
-		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 		public void ReadPixels(Rect source, int destX, int destY) {
 			for (int y = 0; y < (int)source.height; y++)
@@ -102,7 +99,6 @@ namespace UnityEngine {
 	}
 
 	public class RenderTexture : Texture {
-		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) {
 			this.width = width;
 			this.height = height;
@@ -113,7 +109,5 @@ namespace UnityEngine {
 		public static RenderTexture active { get; set; }
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
-		public bool Create() { return true; }
-		public void Release() { }
 	}
 }

@@ -13,11 +13,7 @@ namespace UnityEngine.UI {
 
 	public class Text : Graphic {
 		[SerializeField] string m_Text = "";
-		[SerializeField] Font m_Font;
-		[SerializeField] int m_FontSize = 14;
 		public virtual string text { get => m_Text; set => m_Text = value; }
-		public Font font { get => m_Font; set => m_Font = value; }
-		public int fontSize { get => m_FontSize; set => m_FontSize = value; }
 	}
 
 	public class Slider : MonoBehaviour {
@@ -30,8 +26,6 @@ namespace UnityEngine.UI {
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-		public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
-		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
 
 		public float value {
 			get { return m_Value; }

@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
@@ -43,10 +42,8 @@ namespace UnityEngine {
 
 		public string url { get; private set; }
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? err : null; } }
 		public byte[] bytes { get { return done ? data : new byte[0]; } }
-		public string text { get { return done ? Encoding.UTF8.GetString(data) : ""; } }
 		public void Dispose() { }
 	}
 }

@@ -245,7 +245,7 @@ namespace Game.Tests {
 			Tick();
 			// The clip plays at its volume and speed and ends in half its second.
 			Assert.Equal(new[] { "Tap", "Walk" }, Engine.playedSounds);
-			var walkSound = Camera.main.GetComponentInChildren<AudioSource>();
+			var walkSound = Camera.main.transform.Find("_auto_audio_Walk").GetComponent<AudioSource>();
 			Assert.Equal(0.5f, walkSound.volume);
 			Assert.Equal(2f, walkSound.pitch);
 			Tick(27);
