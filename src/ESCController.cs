@@ -136,12 +136,11 @@ public class ESCController : GlobalSingletonBehaviour<ESCController>
 				return;
 			}
 
-			// The exit view is opened even when ESCItems are waiting below. Only the item branch
-			// returns early.
 			if(_exitView != null)
 			{
 				MgAudioHelper.Click();
 				_exitView.Invoke("DoTouch", 0f);
+				return;
 			}
 			
 			if(EscSeq != null && EscSeq.Count > 0)

@@ -311,7 +311,7 @@ public class PrjSettings : FullInspector.BaseScriptableObject<FullInspector.Full
 	public PrjPlatformSettings activePlatformSettings {
 		get {			
 			MageAppPlatform platform = MgUnityHelper.platform;
-			return _platformSettings[platform];
+			return _platformSettings.SafeGet(platform, _defaultSettings);
 		}
 		
 		private set {

@@ -237,7 +237,7 @@ public static class ScenarioUtilsExtended
         Transform child = main.transform.Find("Audio:(" + soundPrefix + ")" + anim_name);
         // Only a sound that is already playing gets re-timed to the closing animation; it keeps
         // its current volume and is not restarted.
-        if (child != null)
+        if (child != null && child.GetComponent<AudioSource>() != null)
         {
             ScenarioUtilsExtended.PlaySound1(soundPrefix, anim_name, child.GetComponent<AudioSource>().volume, duration, true, false);
         }
@@ -383,6 +383,9 @@ public static class ScenarioUtilsExtended
         bool play_sound = false,
         float sound_volume = 1f)
     {
-        ScenarioUtilsExtended.PlayWithSound(obj, uniqueName, anim_name, anim_speed, false, wrap_mode, sound_volume, false, new float?());
+        if (play_sound)
+            ScenarioUtilsExtended.PlayWithSound(obj, uniqueName, anim_name, anim_speed, false, wrap_mode, sound_volume, false, new float?());
+        else
+            ScenarioUtilsExtended.PlayWithoutSound(obj, anim_name, anim_speed, false, wrap_mode, false, new float?());
     }
 }

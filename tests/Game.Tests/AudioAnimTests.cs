@@ -130,6 +130,13 @@ namespace Game.Tests {
 			Assert.Equal(2f, Snd("(Fx)Walk").pitch);
 			Tick(90);
 			Assert.Equal(0, Camera.main.transform.childCount);
+			// Without play_sound only the clip plays; a leftover sound object without a source is not re-timed.
+			ScenarioUtilsExtended.PlayAnimation(hero, "Hero", "Walk");
+			Assert.True(hero.GetComponent<Animation>().IsPlaying("Walk"));
+			Assert.Equal(0, Camera.main.transform.childCount);
+			new GameObject("Audio:(Hero)Idle").transform.SetParent(Camera.main.transform, false);
+			ScenarioUtilsExtended.FinishAnimationWithSound(hero, "Hero", "Idle");
+			Assert.True(hero.GetComponent<Animation>().IsPlaying("Idle"));
 		}
 
 		// State Walk plays Walk looped with sound; the event GO moves to Next, whose action is set up by the caller.

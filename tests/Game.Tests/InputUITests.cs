@@ -302,7 +302,8 @@ namespace Game.Tests {
 			new GameObject("do").AddComponent<ESCDoWhenPresEsc>().DoWhenPressEsc.AddListener(() => log.Add("do"));
 			Tick();
 			Esc();
-			Assert.Equal(new[] { "item" }, log);
+			// The exit view comes before the waiting item, and the press ends there.
+			Assert.Empty(log);
 			Assert.Equal(MageAppUIViewMode.HelpView, app.uiViewMode);
 			Assert.NotNull(GameObject.Find("ExitUIView_P(Clone)"));
 			Esc();
@@ -312,8 +313,10 @@ namespace Game.Tests {
 			Object.Destroy(host.GetComponent<OpenUIView>());
 			Tick();
 			Esc();
-			Assert.Equal(new[] { "item", "do" }, log);
+			Assert.Equal(new[] { "item" }, log);
 			Assert.Empty(esc.EscSeq);
+			Esc();
+			Assert.Equal(new[] { "item", "do" }, log);
 		}
 
 		[Fact]

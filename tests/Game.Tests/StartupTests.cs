@@ -121,6 +121,9 @@ namespace Game.Tests {
 			Assert.Equal(MageAppBrand.MAGE, prj.brand);
 			Assert.Equal(MageAppStore.std, prj.activePlatformSettings.appStore);
 			Assert.Equal("AppSettings_android_std", AppSettings.assetFullName);
+			// A platform without its own entry takes the default settings.
+			JsonUtility.FromJsonOverwrite("{\"_platformSettings\":{\"ios\":{\"_appStore\":\"amazon\"}}}", prj);
+			Assert.Equal(MageAppStore.std, prj.activePlatformSettings.appStore);
 			var settings = AppSettings.instance;
 			Assert.Equal(AppSettings.assetFullName, settings.name);
 			Assert.True(settings.usingInputMT);
