@@ -92,4 +92,10 @@ public class AnimToPictures : MonoBehaviour
     File.WriteAllBytes(_file_path, bytes);
     Debug.Log(_file_path);
   }
+
+  void OnDestroy()
+  {
+    Destroy(_rt);
+    Destroy(_tex);
+  }
 }

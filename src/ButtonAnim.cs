@@ -170,7 +170,8 @@ public class ButtonAnim : MonoBehaviour
 			}
 			
 			_mouseDownWaitEnd = false;
-			_transform.localScale = MouseDownReactionDefaultScale;
+			if(MouseDownReaction)
+				_transform.localScale = MouseDownReactionDefaultScale;
 		}
 	}
 	
@@ -199,7 +200,8 @@ public class ButtonAnim : MonoBehaviour
 			}
 			
 			
-			_transform.localScale = MouseDownReactionDefaultScale;
+			if(MouseDownReaction)
+				_transform.localScale = MouseDownReactionDefaultScale;
 		}
 	
 

@@ -43,7 +43,7 @@ public class SongControll : MonoBehaviour {
 	bool isDanse;
 
 	void Awake () {
-        if (_AS_ != null & AS != null)
+        if (_AS_ == null & AS != null)
             _AS_ = AS;
         Text_go_text = transform.GetChild(0).GetChild(0).GetComponent<Text>();
 

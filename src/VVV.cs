@@ -265,7 +265,9 @@ public class VVV : MonoBehaviour {
         enabled = true;
 
         drawState = DrawState.none;
-        Line_Renderer.material = new Material(Line_Renderer.material);
+        Material oldMaterial = Line_Renderer.material;
+        Line_Renderer.material = new Material(oldMaterial);
+        Destroy(oldMaterial);
         Line_Renderer.sharedMaterial.color = Line_Color;
 
         FonCollider = GetComponent<PolygonCollider2D>();
@@ -313,7 +315,7 @@ public class VVV : MonoBehaviour {
         if ((draw_points[current_draw_point].at_space - draw_pos).sqrMagnitude < cone_check * cone_check)
         {
             Line_Renderer.SetVertexCount(current_draw_point + 1);
-            for (int ii = 0; ii < current_draw_point - 1; ii++)
+            for (int ii = 0; ii < current_draw_point; ii++)
             {
                 Line_Renderer.SetPosition(ii, ToV3(draw_points[ii].at_space));
             }
@@ -322,7 +324,7 @@ public class VVV : MonoBehaviour {
         else
         {
             Line_Renderer.SetVertexCount(current_draw_point + 1 + 1);
-            for (int ii = 0; ii < current_draw_point - 1; ii++)
+            for (int ii = 0; ii <= current_draw_point; ii++)
             {
                 Line_Renderer.SetPosition(ii, ToV3(draw_points[ii].at_space));
             }
@@ -362,7 +364,9 @@ public class VVV : MonoBehaviour {
         enabled = true;
 
         drawState = DrawState.none;
-        Line_Renderer.material = new Material(Line_Renderer.material);
+        Material oldMaterial = Line_Renderer.material;
+        Line_Renderer.material = new Material(oldMaterial);
+        Destroy(oldMaterial);
         Line_Renderer.sharedMaterial.color = Line_Color;
 
         Line_Renderer.SetVertexCount(1);

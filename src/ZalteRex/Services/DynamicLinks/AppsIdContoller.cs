@@ -34,6 +34,7 @@ namespace ZalteRex.Services.DynamicLinks
 					}
 				}
 			}
+			www.Dispose();
 			
 			yield return null;
 			
