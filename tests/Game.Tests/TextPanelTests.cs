@@ -103,6 +103,11 @@ namespace Game.Tests {
 			Assert.Equal(3f, sb.GetVector("_QuadXYWH").w);
 			Assert.Equal(1.5f, sb.GetFloat("_BorderRadius"));
 			Assert.Equal(0.25f, sb.GetColor("_BorderColor").a);
+			// A radius override of 0 draws square corners, so the panel fits the text itself.
+			p.overrides.borderRadiusOverride = true;
+			p.overrides.borderRadius = 0f;
+			Tick();
+			Near(new Vector3(3.25f, 1.3f, 0.1f), box.size);
 			Assert.True(NoErrors());
 		}
 
@@ -159,7 +164,7 @@ namespace Game.Tests {
 			Assert.Equal(3, b.Get());
 			var s = Accumulator<sbyte>.Create();
 			s.Add(-3, 0.9f);
-			Assert.Equal(-2, s.Get());
+			Assert.Equal(-3, s.Get());
 			var i = Accumulator<int>.Create();
 			i.Add(5, 0.5f);
 			Assert.Equal((3, 1), (i.Get(), i.Get(0.2f)));

@@ -185,7 +185,7 @@ namespace Beldero.Utils
 				this.bounds.center = (Vector3)this.TextRect.center;
 				this.bounds.size = (Vector3)this.TextRect.size;
 
-				float text_border_radius = mat.GetFloat("_BorderRadius");
+				float text_border_radius = !this.overrides.borderRadiusOverride ? mat.GetFloat("_BorderRadius") : this.overrides.borderRadius;
 
 				// Growing each side by r(1 - 1/√2) puts the text rectangle's corners on the
 				// rounded corner's arc. With radius 20 and no margin that adds about 5.86 per

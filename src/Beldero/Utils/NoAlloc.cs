@@ -125,18 +125,14 @@ public class SByteAccumulator : Accumulator<sbyte>
       this.acc -= (float) value;
     }
 
-    /// <summary>
-    /// Truncation toward zero makes negatives round differently: -2.7 + 0.5 = -2.2, which becomes
-    /// -2.
-    /// </summary>
     public override sbyte Get()
     {
-      return (sbyte) Mathf.Clamp(this.acc + 0.5f, -128f, 127f);
+      return (sbyte) Mathf.Clamp(Mathf.Floor(this.acc + 0.5f), -128f, 127f);
     }
 
     public override sbyte Get(float scale)
     {
-      return (sbyte) Mathf.Clamp(this.acc * scale + 0.5f, -128f, 127f);
+      return (sbyte) Mathf.Clamp(Mathf.Floor(this.acc * scale + 0.5f), -128f, 127f);
     }
 }// sByteAcc
 public class UShortAccumulator : Accumulator<ushort>
@@ -199,19 +195,15 @@ public class ShortAccumulator : Accumulator<short>
 
     public override short Get()
     {
-      return (short) Mathf.Clamp(this.acc + 0.5f, -32768f, 32767f);
+      return (short) Mathf.Clamp(Mathf.Floor(this.acc + 0.5f), -32768f, 32767f);
     }
 
     public override short Get(float scale)
     {
-      return (short) Mathf.Clamp(this.acc * scale + 0.5f, -32768f, 32767f);
+      return (short) Mathf.Clamp(Mathf.Floor(this.acc * scale + 0.5f), -32768f, 32767f);
     }
 }// shortAcc
 
-/// <summary>
-/// Sums in double, but the weighted Add multiplies in float first, so large weighted values lose
-/// precision before they are added.
-/// </summary>
 public class UIntAccumulator : Accumulator<uint>
 {
     private double acc; // Note: double
@@ -223,7 +215,7 @@ public class UIntAccumulator : Accumulator<uint>
 
     public override void Add(uint value, float weight)
     {
-      this.acc += (double) ((float) value * weight);
+      this.acc += (double) value * weight;
     }
 
     public override void Add(uint value)
@@ -238,14 +230,13 @@ public class UIntAccumulator : Accumulator<uint>
 
     public override uint Get()
     {
-      // There is no clamp here, so a negative or out-of-range sum does not saturate as the byte
-      // and short versions do.
-      return (uint) (this.acc + 0.5);
+      // A negative sum saturates at zero; there is no clamp at the top.
+      return (uint) Math.Max(this.acc + 0.5, 0.0);
     }
 
     public override uint Get(float scale)
     {
-      return (uint) (this.acc * scale + 0.5);
+      return (uint) Math.Max(this.acc * scale + 0.5, 0.0);
     }
 }// uIntAcc
 
@@ -260,7 +251,7 @@ public class IntAccumulator : Accumulator<int>
 
     public override void Add(int value, float weight)
     {
-      this.acc += (double) ((float) value * weight);
+      this.acc += (double) value * weight;
     }
 
     public override void Add(int value)
@@ -275,12 +266,12 @@ public class IntAccumulator : Accumulator<int>
 
     public override int Get()
     {
-      return (int) (this.acc + 0.5);
+      return (int) Math.Floor(this.acc + 0.5);
     }
 
     public override int Get(float scale)
     {
-      return (int) (this.acc * scale + 0.5);
+      return (int) Math.Floor(this.acc * scale + 0.5);
     }
 }// IntAccumulator
 
@@ -295,7 +286,7 @@ public class ULongAccumulator : Accumulator<ulong>
 
     public override void Add(ulong value, float weight)
     {
-      this.acc += (double) ((float) value * weight);
+      this.acc += (double) value * weight;
     }
 
     public override void Add(ulong value)
@@ -310,12 +301,12 @@ public class ULongAccumulator : Accumulator<ulong>
 
     public override ulong Get()
     {
-      return (ulong) (this.acc + 0.5);
+      return (ulong) Math.Max(this.acc + 0.5, 0.0);
     }
 
     public override ulong Get(float scale)
     {
-      return (ulong) (this.acc * scale + 0.5);
+      return (ulong) Math.Max(this.acc * scale + 0.5, 0.0);
     }
 }//ulongacc
 
@@ -330,7 +321,7 @@ public class LongAccumulator : Accumulator<long>
 
     public override void Add(long value, float weight)
     {
-      this.acc += (double) ((float) value * weight);
+      this.acc += (double) value * weight;
     }
 
     public override void Add(long value)
@@ -345,12 +336,12 @@ public class LongAccumulator : Accumulator<long>
 
     public override long Get()
     {
-      return (long) (this.acc + 0.5);
+      return (long) Math.Floor(this.acc + 0.5);
     }
 
     public override long Get(float scale)
     {
-      return (long) (this.acc * scale + 0.5);
+      return (long) Math.Floor(this.acc * scale + 0.5);
     }
 }// LongAccumulator
 
