@@ -20,6 +20,8 @@ namespace HutongGames.PlayMaker {
 		public PlayMakerFSM FsmComponent { get { return owner; } internal set { owner = value; } }
 		public GameObject GameObject { get { return owner != null ? owner.gameObject : null; } }
 		public string ActiveStateName { get { return activeState != null ? activeState.Name : null; } }
+		// Set by an action's OnPreprocess; without it no action's OnLateUpdate is called.
+		public bool HandleLateUpdate { get; set; }
 
 		// Host side: builds the machine as the editor would; each added action gets its editor-time Reset.
 		public FsmState AddState(string name, params FsmStateAction[] actions) {
@@ -48,6 +50,8 @@ namespace HutongGames.PlayMaker {
 
 		public void Start() {
 			activeState = null;
+			foreach (FsmState state in States)
+				foreach (FsmStateAction action in state.Actions) { action.Fsm = this; action.OnPreprocess(); }
 			if (States.Count > 0) SwitchState(GetState(StartState ?? States[0].Name));
 		}
 
@@ -69,7 +73,7 @@ namespace HutongGames.PlayMaker {
 
 		public void Update() { Run(false); }
 
-		public void LateUpdate() { Run(true); }
+		public void LateUpdate() { if (HandleLateUpdate) Run(true); }
 
 		void Run(bool late) {
 			if (activeState == null) return;
@@ -115,7 +119,8 @@ namespace HutongGames.PlayMaker {
 		}
 
 		// What loading a serialized action gives: null variables become "None", null arrays empty,
-		// and variables that name an FSM (or global) variable are bound to it.
+		// and variables that name an FSM (or global) variable are bound to it. A class without
+		// [Serializable] is not stored, so it stays as the action left it.
 		void Prepare(object target, int level) {
 			if (level > 4) return;
 			foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
@@ -148,7 +153,7 @@ namespace HutongGames.PlayMaker {
 		}
 
 		static bool Fillable(Type type) {
-			if (!type.IsClass || type.IsAbstract || type == typeof(FsmEvent) || typeof(UnityEngine.Object).IsAssignableFrom(type)
+			if (!type.IsClass || !type.IsSerializable || type.IsAbstract || type == typeof(FsmEvent) || typeof(UnityEngine.Object).IsAssignableFrom(type)
 				|| type.GetConstructor(Type.EmptyTypes) == null) return false;
 			return type.Assembly == typeof(Fsm).Assembly || (type.IsNested && typeof(FsmStateAction).IsAssignableFrom(type.DeclaringType));
 		}

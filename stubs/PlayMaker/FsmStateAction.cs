@@ -12,6 +12,7 @@ namespace HutongGames.PlayMaker {
 		public bool Finished { get; internal set; }
 
 		public virtual void Reset() { }
+		public virtual void OnPreprocess() { }
 		public virtual void OnEnter() { }
 		public virtual void OnUpdate() { }
 		public virtual void OnLateUpdate() { }

@@ -167,9 +167,15 @@ namespace Game.Tests {
 			});
 			var fits = Run("Hero", 2f);
 			var over = Run("Late", 1f);
+			var slow = Run("Slow", 2f);
+			((LA_PlayAnimationWithSound)slow.Fsm.GetState("Walk").Actions[0]).speed = 0.5f;
 			Tick(30);
 			fits.Fsm.Event("GO");
 			over.Fsm.Event("GO");
+			slow.Fsm.Event("GO");
+			// At speed 0.5, 3.5 s of Walk were left: sped up 7x from its own speed, to 3.5, it ends in 0.5 s too.
+			var slowWalk = slow.gameObject.GetComponent<Animation>();
+			Assert.Equal(3.5f, slowWalk["Walk"].speed, 3);
 			// 1.5 s of Walk were left: sped up 3x to end in 0.5 s, its sound re-timed and no longer looped.
 			var walk = fits.gameObject.GetComponent<Animation>();
 			Assert.Equal(3f, walk["Walk"].speed, 3);
@@ -177,9 +183,9 @@ namespace Game.Tests {
 			Assert.False(Snd("(Hero)Walk").loop);
 			Assert.Equal("Next", fits.Fsm.ActiveStateName);
 			Tick(27);
-			Assert.False(walk.IsPlaying("Idle"));
+			Assert.False(walk.IsPlaying("Idle") || slowWalk.IsPlaying("Idle"));
 			Tick(6);
-			Assert.True(walk.IsPlaying("Idle"));
+			Assert.True(walk.IsPlaying("Idle") && slowWalk.IsPlaying("Idle"));
 			Assert.Equal("End", fits.Fsm.ActiveStateName);
 			// Waiting plus one Idle cycle (0.5 + 1 s) is over the 1 s limit: the action ends without Idle.
 			Assert.Equal("End", over.Fsm.ActiveStateName);
@@ -243,7 +249,7 @@ namespace Game.Tests {
 			audioPlay.obj = new FsmOwnerDefault();
 			isPlaying.gameObject = Target(panel); isPlaying.result = playing;
 			clip.clipName = "Walk"; clip.volume = 0.5f; clip.speed = 2f; clip.finishEvent = new FsmEvent("DONE");
-			random.gameObject = new FsmOwnerDefault(); random.finishedEvent = new FsmEvent("END");
+			random.gameObject = new FsmOwnerDefault(); random.finishedEvent = new FsmEvent("END"); random.volume = 0.5f;
 			random.audioClips = new[] { AudioClip.Create("Boing", 1000, 1, 1000, false) };
 			Tick();
 			// The click bounced the parent with its default clip and played the button's own source.
@@ -262,6 +268,11 @@ namespace Game.Tests {
 			Assert.Equal("Boing", Engine.playedSounds[2]);
 			Tick(55);
 			Assert.Equal("Random", pm.Fsm.ActiveStateName);
+			// The one-shot carries the volume, so the source keeps its own; a change while it plays scales the source.
+			Assert.Equal(1f, src.volume);
+			random.volume.Value = 0.25f;
+			Tick();
+			Assert.Equal(0.5f, src.volume);
 			Tick(8);
 			Assert.Equal("End", pm.Fsm.ActiveStateName);
 			// After the level's first second a click is heard.

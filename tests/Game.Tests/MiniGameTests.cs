@@ -442,12 +442,15 @@ namespace Game.Tests {
 			mx.Speed = 10f;
 			mx.Position = 5f;
 			mx.FinishEvent = Ev("SLID");
-			// ELTELIO_SetPositionTo once copies on entry only.
+			// ELTELIO_SetPositionTo once copies on entry only; with lateUpdate once, in the first LateUpdate, and finishes.
 			var leader = Go("l", null, 1f, 1f);
 			var once = new ELTELIO_SetPositionTo();
+			var late = new ELTELIO_SetPositionTo();
 			Fsm(Go("f"), "Copy", once);
-			once.gameObject = new FsmOwnerDefault();
-			once.targetPosObject = On(leader);
+			var pl = Fsm(Go("g"), "Copy", late, "Copied", "Copy:FINISHED:Copied");
+			once.gameObject = late.gameObject = new FsmOwnerDefault();
+			once.targetPosObject = late.targetPosObject = On(leader);
+			late.lateUpdate = true;
 			Tick(31);
 			pm.SendEvent("STOP");
 			Tick();
@@ -460,6 +463,8 @@ namespace Game.Tests {
 			Assert.Equal("Next", px.ActiveStateName);
 			Assert.Equal(5f, x.transform.position.x);
 			Assert.Equal(new Vector3(1f, 1f, 0f), GameObject.Find("f").transform.position);
+			Assert.Equal(new Vector3(1f, 1f, 0f), GameObject.Find("g").transform.position);
+			Assert.Equal("Copied", pl.ActiveStateName);
 
 			// With ignore_Z the z it started with is kept while it moves; once a move has finished, a later
 			// entry left early sends nothing into the FSM.

@@ -21,7 +21,7 @@ namespace HutongGames.PlayMaker.Actions
 		// so quick clicks don't restart it.
 		if (go!=null)
 			if (NeedToBounce.Value)
-				if (go.transform.parent.GetComponent<Animation>()!=null)
+				if (go.transform.parent!=null && go.transform.parent.GetComponent<Animation>()!=null)
 					if (!go.transform.parent.GetComponent<Animation>().isPlaying)
 					 go.transform.parent.GetComponent<Animation>().Play();
 		Finish();

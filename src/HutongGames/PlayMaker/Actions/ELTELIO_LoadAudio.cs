@@ -34,6 +34,11 @@ namespace HutongGames.PlayMaker.Actions
 			FinishEvent = null;
 		}
 
+		public override void OnPreprocess()
+		{
+			Fsm.HandleLateUpdate = true;
+		}
+
 		// Code that runs on entering the state.
 		public override void OnEnter()
 		{

@@ -14,6 +14,8 @@ namespace HutongGames.PlayMaker.Actions
 		public FsmEvent finishedEvent;
 
 		private AudioSource audio;
+		// The source's volume and the volume the one-shot was scaled by, when it was played.
+		private float sourceVolume, shotVolume;
 
 		public override void Reset()
 		{
@@ -36,7 +38,8 @@ namespace HutongGames.PlayMaker.Actions
 
 		/// <summary>
 		/// This runs only when finishedEvent has a name. The event is sent once the source stops
-		/// playing, and volume changes are applied while it plays.
+		/// playing, and volume changes are applied while it plays: the one-shot keeps shotVolume,
+		/// so the source is set to its own volume times the change.
 		/// </summary>
 		public override void OnUpdate()
 		{
@@ -52,9 +55,9 @@ namespace HutongGames.PlayMaker.Actions
 			else
 			{
 				// user has set volume parameter in inspector
-				if (!volume.IsNone && volume.Value != audio.volume)
+				if (!volume.IsNone && shotVolume > 0f && volume.Value / shotVolume * sourceVolume != audio.volume)
 				{
-					audio.volume = volume.Value;
+					audio.volume = volume.Value / shotVolume * sourceVolume;
 				}
 			}
 		}
@@ -95,6 +98,8 @@ namespace HutongGames.PlayMaker.Actions
 					if (!volume.IsNone)
 					{
 						// The volume here scales the source volume for this one shot.
+						sourceVolume = audio.volume;
+						shotVolume = volume.Value;
 						audio.PlayOneShot(clip, volume.Value); // user has set volume parameter in inspector
 					}
 					else

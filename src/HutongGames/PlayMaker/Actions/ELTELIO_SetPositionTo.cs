@@ -28,6 +28,11 @@ namespace HutongGames.PlayMaker.Actions
 			lateUpdate = false;
 		}
 
+		public override void OnPreprocess()
+		{
+			if (lateUpdate) Fsm.HandleLateUpdate = true;
+		}
+
 		/// <summary>
 		/// With neither flag set, the position is copied once on entry and the action finishes.
 		/// Otherwise the copy is left to the update callbacks.

@@ -102,6 +102,7 @@ namespace HutongGames.PlayMaker.Actions
 		/// <summary>
 		/// withinOneLoop folds the time into the current loop.
 		/// </summary>
+		[System.Serializable]
 		public class TimeSettings
 		{
 			[UIHint(UIHint.Variable)]

@@ -288,10 +288,10 @@ namespace HutongGames.PlayMaker.Actions
 								float maxDuration = maxTransitionTime.IsNone ? 1f : maxTransitionTime.Value;
 
 								if (transitionDuration > maxDuration) {
-									// Speed-up factor that squeezes the remainder into
-									// maxDuration: 3 s left with a 1 s limit gives speed 3 and 1
-									// s.
-									f_speed = transitionDuration / maxDuration;
+									// The current speed raised by the factor that squeezes the
+									// remainder into maxDuration: 3 s left at speed 2 with a 1 s
+									// limit gives speed 6 and 1 s.
+									f_speed *= transitionDuration / maxDuration;
 									transitionDuration = maxDuration;
 								}
 							}
