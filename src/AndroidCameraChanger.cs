@@ -38,23 +38,23 @@ public class AndroidCameraChanger : MonoBehaviour
 						
 						// These start as sentinels outside any real aspect, so the first key
 						// always replaces both.
-						float s = 999999f;
-						float n = -999999f;
+						float minTime = 999999f;
+						float maxTime = -999999f;
 						
 						foreach(Keyframe k in _KFs)
 						{
-							if(k.time <= s)
-								s = k.time;
+							if(k.time <= minTime)
+								minTime = k.time;
 							
-							if(k.time >= n)
-								n = k.time;
+							if(k.time >= maxTime)
+								maxTime = k.time;
 						}
 						
-						if(s < n)
+						if(minTime < maxTime)
 						{
 							K_R _Range;
-							_Range.min = s;
-							_Range.max = n;
+							_Range.min = minTime;
+							_Range.max = maxTime;
 							_Range.curve = _AC;
 							
 							_RangePoints.Add(_Range);
@@ -77,15 +77,15 @@ public class AndroidCameraChanger : MonoBehaviour
 		for(int f = 0; f < _FrameDelay; f++)
 			yield return new WaitForEndOfFrame();
 
-		float _A = Camera.main.aspect;
+		float aspect = Camera.main.aspect;
 		
 		// Ranges are tried in array order and the first match wins, so order matters where ranges
 		// overlap. If no range matches, the size stays as it is.
 		for(int a = 0; a < _RangePoints.Count; a++)
 		{
-			if(_A >= _RangePoints[a].min && _A <= _RangePoints[a].max)
+			if(aspect >= _RangePoints[a].min && aspect <= _RangePoints[a].max)
 			{
-				Camera.main.orthographicSize = _RangePoints[a].curve.Evaluate(_A);
+				Camera.main.orthographicSize = _RangePoints[a].curve.Evaluate(aspect);
 				break;
 			}
 		}
@@ -94,13 +94,13 @@ public class AndroidCameraChanger : MonoBehaviour
 	
 	void SetCameraSizeNow ()
 	{
-		float _A = Camera.main.aspect;
+		float aspect = Camera.main.aspect;
 		
 		for(int a = 0; a < _RangePoints.Count; a++)
 		{
-			if(_A >= _RangePoints[a].min && _A <= _RangePoints[a].max)
+			if(aspect >= _RangePoints[a].min && aspect <= _RangePoints[a].max)
 			{
-				Camera.main.orthographicSize = _RangePoints[a].curve.Evaluate(_A);
+				Camera.main.orthographicSize = _RangePoints[a].curve.Evaluate(aspect);
 				break;
 			}
 		}
