@@ -243,11 +243,11 @@ public class AppSettings : BaseScriptableObject<FullInspector.FullSerializerSeri
             if (Regex.IsMatch (ver, bundleVersionPattern)) {
                 Match m = Regex.Match (ver, bundleVersionPattern);
                 try {
-                    System.Version ver_r = new System.Version (m.Groups [0].Value);
-                    int majorNumber = ver_r.Major >= 0 ? ver_r.Major : 1;
-                    int minorNumber = ver_r.Minor >= 0 ? ver_r.Minor : 0;
-                    int buildNumber = ver_r.Build >= 0 ? ver_r.Build : 0;
-                    int revisionNumber = ver_r.Revision >= 0 ? ver_r.Revision : 0;
+                    System.Version parsed = new System.Version (m.Groups [0].Value);
+                    int majorNumber = parsed.Major >= 0 ? parsed.Major : 1;
+                    int minorNumber = parsed.Minor >= 0 ? parsed.Minor : 0;
+                    int buildNumber = parsed.Build >= 0 ? parsed.Build : 0;
+                    int revisionNumber = parsed.Revision >= 0 ? parsed.Revision : 0;
                     version = new System.Version (majorNumber, minorNumber, buildNumber, revisionNumber);
                 } catch {
                 }
@@ -387,11 +387,11 @@ public class AppSettings : BaseScriptableObject<FullInspector.FullSerializerSeri
         public string bundleIdentifier {get {
                 // The result has the form prefix.short. An empty or null short id gives prefix.*,
                 // a wildcard identifier.
-                var shortBml = shortBundleId;
-                if (!string.IsNullOrEmpty (shortBml))
-                    shortBml = prefixBundleId+"."+shortBundleId;
-                else shortBml = prefixBundleId+".*";
-                return shortBml;
+                var bundleId = shortBundleId;
+                if (!string.IsNullOrEmpty (bundleId))
+                    bundleId = prefixBundleId+"."+shortBundleId;
+                else bundleId = prefixBundleId+".*";
+                return bundleId;
             }
         }
 
@@ -668,8 +668,7 @@ public class AppSettings : BaseScriptableObject<FullInspector.FullSerializerSeri
                     // as false.
                     _splitBinary = new Dictionary<MageAppType,bool>().DefValueForEnumKey (false, false);
                 }
-                var v = _splitBinary.SafeGet (_activeAppType, false);
-                return v;
+                return _splitBinary.SafeGet (_activeAppType, false);
             }
             private set {
                 if (_splitBinary == null) {
@@ -745,7 +744,7 @@ public class AppSettings : BaseScriptableObject<FullInspector.FullSerializerSeri
             get {
                 // Push is on only off TV devices and at API level 16 or higher. It is evaluated on
                 // each read.
-                return !SysUtilsProxy.isTV && SysUtilsProxy.apiLevel >= 16; }
+                return !SysUtilsProxy.isTV && SysUtilsProxy.apiLevel >= AppConfig.minApiLevelToPush; }
         }
 
         [InspectorHeader ("Время ожидания Push инициализации (в сек.)")]
