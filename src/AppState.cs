@@ -104,19 +104,18 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 
 		var now = DateTimeOffset.UtcNow;
 		var curVer = _appSettings.appInfo.bundleVersion;
-		var nowVal = "";
-		nowVal = _localPrefs["firstVer"];
-		if (string.IsNullOrEmpty(nowVal)) {
+		var storedValue = _localPrefs["firstVer"];
+		if (string.IsNullOrEmpty(storedValue)) {
 			_localPrefs["firstVer"] = curVer;
 		}
 
-		nowVal = _localPrefs["firstRunApp"];
-		if (string.IsNullOrEmpty(nowVal)) {
+		storedValue = _localPrefs["firstRunApp"];
+		if (string.IsNullOrEmpty(storedValue)) {
 			_localPrefs["firstRunApp"] = now.ToString("yyyy.MM.dd HH:mm:ss.fff");
 		}
 
-		nowVal = _localPrefs["curVer"];
-		if (string.IsNullOrEmpty(nowVal) || nowVal != curVer) {
+		storedValue = _localPrefs["curVer"];
+		if (string.IsNullOrEmpty(storedValue) || storedValue != curVer) {
 			_localPrefs["curVer"] = curVer;
 			_localPrefs["firstRunCurVer"] = now.ToString("yyyy.MM.dd HH:mm:ss.fff");
 		}
@@ -131,9 +130,9 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 		loadingSceneIndex = _appSettings.scene.mainIndex;
 
 		// analytic info
-		var nInt = 0;
-		_localPrefs.GetInt("ua_DeviceInfo", ref nInt);
-		if (nInt == 0) {
+		var deviceInfoSent = 0;
+		_localPrefs.GetInt("ua_DeviceInfo", ref deviceInfoSent);
+		if (deviceInfoSent == 0) {
 			_localPrefs.SetInt("ua_DeviceInfo", 1);
 			var screenSize = SysUtilsProxy.screenSize;
 			var aspectRatio = (float)Screen.width / (float)Screen.height;
