@@ -97,11 +97,11 @@ public class ButtonsClickStat : MonoSingleton<ButtonsClickStat>
         }
     }
     //отправить данные
-    private void OnApplicationPause(bool _b)
+    private void OnApplicationPause(bool pauseStatus)
     {
         // Data is sent on pause and counting is set up again on resume, since Send clears the
         // scene name.
-        if (_b)
+        if (pauseStatus)
             Send();
         else
             init();

@@ -74,9 +74,9 @@ public class ButtonsMMClickStat : MonoSingleton<ButtonsMMClickStat>
         }
     }
     //отправить данные
-    private void OnApplicationPause(bool _b)
+    private void OnApplicationPause(bool pauseStatus)
     {
-        if (_b)
+        if (pauseStatus)
             Send();
         else
             init();
