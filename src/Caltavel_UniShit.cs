@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Caltavel_UniShit : MonoBehaviour {
 
-	public static GameObject newPuzzle(Texture rendTex, Vector2 rendTexSize, Texture MaskTex, Vector2 texSize, Vector3 centerPos, Vector2 posOnTex, float deltaZPos, string name, Shader shad, Texture tex2)
+	public static GameObject newPuzzle(Texture rendTex, Vector2 rendTexSize, Texture MaskTex, Vector2 texSize, Vector3 centerPos, Vector2 posOnTex, float deltaZPos, string name, Shader shad, Texture alphaMap)
 		{
 		 // The piece sits at its place on the picture and deltaZPos units toward the camera.
 		 Vector3 pos = centerPos + (Vector3)posOnTex + Vector3.back*Mathf.Abs(deltaZPos);
@@ -46,7 +46,7 @@ public class Caltavel_UniShit : MonoBehaviour {
 		 tris  = new int[]{0,1,2,0,2,3};
 		 
 		 mat.SetTexture("_Mask",MaskTex);
-		 mat.SetTexture("_AlphaMap",tex2);
+		 mat.SetTexture("_AlphaMap",alphaMap);
 		 
 		 m.vertices = verts;
 		 m.uv = uvs;
