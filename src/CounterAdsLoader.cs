@@ -315,8 +315,7 @@ public class CounterAdsLoader : DLCLoader
 		// Failed or errored downloads leave the cached settings and status unchanged.
 		if (www != null && string.IsNullOrEmpty(www.error))
 		{
-			byte[] file = www.bytes;	
-			ParseFile(file);				
+			ParseFile(www.bytes);				
 		}
 	}
 	
