@@ -15,7 +15,7 @@ public class ELTELIO_MoveXscript : MonoBehaviour {
 	bool _move;
 	float _AllTime;
 	float _nowTime;
-	Vector3 _tmp_v3;
+	Vector3 _newPosition;
 	// Use this for initialization
 	public void Begin () {
 		_transform = go.transform;
@@ -34,15 +34,15 @@ public class ELTELIO_MoveXscript : MonoBehaviour {
 		if (!_move) return;
 
 		// Only x is driven, so y and z are reread each frame and other movement on them is kept.
-		_tmp_v3 = _transform.position;
+		_newPosition = _transform.position;
 
 		_nowTime += Time.deltaTime;
 
 		// On the last frame x is set to Position exactly, so the move always ends on the target.
 		if (_nowTime >= _AllTime)
 		{
-			_tmp_v3.x = Position;
-			_transform.position = _tmp_v3;
+			_newPosition.x = Position;
+			_transform.position = _newPosition;
 
 			if (FinishEvent != null && EventTarget != null)
 				EventTarget.SendEvent(FinishEvent.Name);
@@ -52,9 +52,9 @@ public class ELTELIO_MoveXscript : MonoBehaviour {
 			return;
 		}
 
-		_tmp_v3.x = Mathf.Lerp(_position.x, Position, _nowTime / _AllTime);
+		_newPosition.x = Mathf.Lerp(_position.x, Position, _nowTime / _AllTime);
 
-		_transform.position = _tmp_v3;
+		_transform.position = _newPosition;
 	}
 
 	public void Done()

@@ -22,7 +22,7 @@ public class ESCController : GlobalSingletonBehaviour<ESCController>
 
 	AppState _appState;
 	bool _destroyingView;
-	GameObject _obj;
+	GameObject _closingView;
 	OpenUIView _exitView;
 	float _timeClose = 0f;
 
@@ -39,11 +39,11 @@ public class ESCController : GlobalSingletonBehaviour<ESCController>
 		// Cross-promotion is tested as a flag first, so it wins over any other mode bits.
 		if((_appState.UIViewMode & MageAppUIViewMode.CrossPromotionView) == MageAppUIViewMode.CrossPromotionView)
 		{
-			_obj = GameObject.Find(cpUIViewName);
+			_closingView = GameObject.Find(cpUIViewName);
 
-            if (_obj != null)
+            if (_closingView != null)
             {
-                CPUIViewClose _CPUIViewClose = _obj.GetComponentInChildren<CPUIViewClose>();
+                CPUIViewClose _CPUIViewClose = _closingView.GetComponentInChildren<CPUIViewClose>();
 
                 // If no close component is found, the method returns early and no click or
                 // cooldown happens.
@@ -83,11 +83,11 @@ public class ESCController : GlobalSingletonBehaviour<ESCController>
 				}
 			}
 
-            _obj = GameObject.Find(desiredUIViewName);
+            _closingView = GameObject.Find(desiredUIViewName);
 
-            if (_obj != null)
+            if (_closingView != null)
             {
-                CloseUIView _CloseUIView = _obj.GetComponentInChildren<CloseUIView>();
+                CloseUIView _CloseUIView = _closingView.GetComponentInChildren<CloseUIView>();
 
                 if (_CloseUIView == null)
                 {
@@ -115,10 +115,10 @@ public class ESCController : GlobalSingletonBehaviour<ESCController>
 		// press cannot close two layers.
 		if(_destroyingView)
 		{
-			if(_obj == null || Time.time - _timeClose > 1f )
+			if(_closingView == null || Time.time - _timeClose > 1f )
 			{
 				_destroyingView = false;
-				_obj = null;
+				_closingView = null;
 			}
 
 			return;
@@ -159,7 +159,7 @@ public class ESCController : GlobalSingletonBehaviour<ESCController>
 	{
 		_appState		 = null;
 		_exitView 		 = null;
-		_obj 			 = null;
+		_closingView 	 = null;
 		EscSeq.Clear();
 		EscSeq = null;
 	}
