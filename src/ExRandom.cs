@@ -33,10 +33,10 @@ public class ExRandom : MonoBehaviour
 		if(items == null || items.Count == 0)
 			return -666;
 		
-		int id = Random.Range(0, items.Count);
-		int r = items[id];
-		items.RemoveAt(id);
+		int index = Random.Range(0, items.Count);
+		int value = items[index];
+		items.RemoveAt(index);
 		
-		return r;
+		return value;
 	}
 }
