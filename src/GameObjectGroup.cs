@@ -37,8 +37,7 @@ public class GameObjectGroup : MonoBehaviour
             {
                 // With FilterRegex, FilterName is a .NET regular expression. An invalid pattern
                 // throws here.
-                bool match = Regex.IsMatch(name, FilterName);
-                if (!match) return FilterInverse;
+                if (!Regex.IsMatch(name, FilterName)) return FilterInverse;
             }
             else if (FilterPath)
             {
