@@ -21,7 +21,7 @@ public class GFVController : GlobalSingletonBehaviour<GFVController> {
 		if (prefab == null) {
 			return false;
 		}
-		_gfvUIViewInstance = (GameObject)Instantiate(prefab);
+		_gfvUIViewInstance = Instantiate(prefab);
 		_gfvUIViewMode = AppSettings.instance.iap.getFullVersionViewMode;
 		AppState.instance.uiViewMode |= _gfvUIViewMode;
 		_gfvUIViewInstance.name = prefab.name;
