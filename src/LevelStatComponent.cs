@@ -35,10 +35,10 @@ public class LevelStatComponent : MonoSingleton<LevelStatComponent>
 
     private void init()
     {
-        string __levelName = Application.loadedLevelName;
+        string loadedLevelName = Application.loadedLevelName;
         // Like the button counters, a resume in the same scene keeps accumulated time and levels.
-        if (__levelName == levelName) return;
-        levelName = __levelName;
+        if (loadedLevelName == levelName) return;
+        levelName = loadedLevelName;
         res = new Dictionary<string,object>(2);
     }
     //чистильщик ресурсов
@@ -60,9 +60,9 @@ public class LevelStatComponent : MonoSingleton<LevelStatComponent>
     }
 
     //отправить данные
-    private void OnApplicationPause(bool _b)
+    private void OnApplicationPause(bool pauseStatus)
     {
-        if (_b)
+        if (pauseStatus)
             Send();
         else
             init();
