@@ -41,7 +41,7 @@ public class MageLogoController : MonoBehaviour
 
 		// Polls every 0.5 s until the update state is Ready or Stop, giving up after 4.5 s, so the
 		// main scene loads even if the update never ends.
-		for (float tt = 4.5f; CPStateController.updateState != DLCLoader.LoadingState.Ready && CPStateController.updateState != DLCLoader.LoadingState.Stop && tt > 0; tt -= 0.5f)
+		for (float timeLeft = 4.5f; CPStateController.updateState != DLCLoader.LoadingState.Ready && CPStateController.updateState != DLCLoader.LoadingState.Stop && timeLeft > 0; timeLeft -= 0.5f)
 			yield return new WaitForSeconds(0.5f);
 		appState.LoadScene(AppSettings.instance.scene.mainIndex);
 	}
