@@ -48,7 +48,7 @@ public class InfoUIViewLoader : DLCLoader
 			{
 				if (json.type != JSONObject.Type.NULL)
 				{
-					JSONObject obj;
+					JSONObject showField;
 					AppSettings appSettings = AppSettings.instance;
 
 
@@ -56,12 +56,12 @@ public class InfoUIViewLoader : DLCLoader
 
 					// Expects { key: { "show": bool } } with key "AppConfig". A missing or
 					// non-bool value falls back to false and overwrites the cached value.
-					obj = json[key]["show"];
-					if(obj != null && obj.IsBool)
+					showField = json[key]["show"];
+					if(showField != null && showField.IsBool)
 					{
 						try
 						{
-							show = obj.b;
+							show = showField.b;
 						}
 						catch(Exception e)
 						{
@@ -90,13 +90,13 @@ public class InfoUIViewLoader : DLCLoader
 		// Loads the cached value first so Show has an answer while the request runs.
 		LoadPlayerPrefs();
 		
-		var dic = new Dictionary<string, string>();
+		var jsonUrls = new Dictionary<string, string>();
 		AppSettings appSettings = AppSettings.instance;
 		string bundleId = appSettings.appInfo.shortBundleId;
 
 		string url = "http://content.example/App/" + Application.platform + "/" + bundleId + "/Info.json";
-		dic.Add("AppConfig", url);
-		DLCLoader.RunLoader<InfoUIViewLoader>(dic, 0.2f, 5, 5f, 0f, 0f);
+		jsonUrls.Add("AppConfig", url);
+		DLCLoader.RunLoader<InfoUIViewLoader>(jsonUrls, 0.2f, 5, 5f, 0f, 0f);
 	}
 	
 	protected override void DoAfterLoadingItem(string key, WWW www)
@@ -104,8 +104,7 @@ public class InfoUIViewLoader : DLCLoader
 		// A failed download leaves the cached value in place.
 		if (www != null && string.IsNullOrEmpty(www.error))
 		{
-			byte[] bytes = www.bytes;
-			ParseFile(key, bytes);
+			ParseFile(key, www.bytes);
 			Debug.Log("SHOW:" + _show);
 		}
 	}
