@@ -244,7 +244,7 @@ public class RateUIViewModeLoader : DLCLoader
 			{
 
 				JSONObject joi;
-				ViewMode tmpMode = mode;//сохраняем текущий режим
+				ViewMode newMode = mode;//сохраняем текущий режим
 				#region проверка мультиязыковой поддержки
 				AppSettings appSettings = AppSettings.instance;
 				// In multi-language builds, the key for the current language must hold true,
@@ -308,30 +308,30 @@ public class RateUIViewModeLoader : DLCLoader
 				{
 					try
 					{
-						tmpMode = (ViewMode)System.Enum.Parse(typeof(ViewMode), joi.str);
+						newMode = (ViewMode)System.Enum.Parse(typeof(ViewMode), joi.str);
 					}
 					catch (System.Exception e)
 					{
 						if (Debug.isDebugBuild) Debug.LogWarning("Something went wrong here! " + e);
-						tmpMode = mode;
+						newMode = mode;
 					}
 
 				}
 				//не заходим в dangerous, если опасных эелементов не будет
-				if (tmpMode == ViewMode.Dangerous) tmpMode = ViewMode.Nothing;
+				if (newMode == ViewMode.Dangerous) newMode = ViewMode.Nothing;
 				//переходим в dangerous, только если первая часть элементов еще загружается и доступ опасных элементов разрешен
-				if(mode != ViewMode.Dangerous && tmpMode == ViewMode.Dangerous && !_isDangerousModeAllowed)
+				if(mode != ViewMode.Dangerous && newMode == ViewMode.Dangerous && !_isDangerousModeAllowed)
 				{
-					tmpMode = ViewMode.Nothing;
+					newMode = ViewMode.Nothing;
 				}
 
 				//записываем в PlayerPrefs если необходимо
-				bool modeIsChanged = tmpMode != mode;
+				bool modeIsChanged = newMode != mode;
 				// Only a real change is saved, and only a change resets the counter and the
 				// start-frequency flag below.
 				if (modeIsChanged)
 				{
-					mode = tmpMode;
+					mode = newMode;
 					LogLoadJsonMessage("mode", mode.ToString());
 					SaveModeToPlayerPrefs();
 				}
@@ -437,8 +437,7 @@ public class RateUIViewModeLoader : DLCLoader
 		// A failed download leaves the values loaded from PlayerPrefs in place.
 		if (www != null && string.IsNullOrEmpty(www.error))
 		{
-			var textAsBytes = www.bytes;
-			ParseFile(key, textAsBytes);
+			ParseFile(key, www.bytes);
 			Debug.Log("startFrequency:" + _startFrequency + "; regularFrequency:" + _regularFrequency + "; isStartFrequency:" + _isStartFrequency+"frequencyCounter:"+_frequencyCounter);
 		}
 	}
