@@ -67,8 +67,7 @@ public class ScenarioEntry
 	public void Duplicate(int i)
 	{
         if (subentries == null) subentries = new List<ScenarioEntry>();
-        var se = subentries[i];
-        subentries.Insert(i+1, new ScenarioEntry(se));
+        subentries.Insert(i+1, new ScenarioEntry(subentries[i]));
 	}
 
 	public void Remove(int i)
@@ -104,8 +103,7 @@ public class ScenarioEntry
 		List<string> lines = new List<string>();
         ToText(lines, string.Empty, ignore_level_0);
 
-        var tagSep = System.Environment.NewLine;
-        return string.Join(tagSep, lines.ToArray());
+        return string.Join(System.Environment.NewLine, lines.ToArray());
     }
 
     private void ToText(List<string> lines, string indentation, bool ignore_level_0)
