@@ -256,7 +256,7 @@ public static class ScenarioUtilsExtended
         if (main == null)
             return;
         AudioSource audioSource = null;
-        bool flag = true;
+        bool startSource = true;
         AudioClip clip = null;
         foreach (Transform transform in main.transform)
         {
@@ -290,17 +290,17 @@ public static class ScenarioUtilsExtended
         audioSource.volume = volume;
         if (time_start.HasValue)
             audioSource.time = time_start.Value;
-        float num = clip.length / Mathf.Abs(speed);
+        float length = clip.length / Mathf.Abs(speed);
         if (speed_is_time)
         {
             float duration = speed;
-            speed = num;
-            num = duration;
+            speed = length;
+            length = duration;
         }
         audioSource.loop = loop;
         audioSource.pitch = Mathf.Abs(speed);
         // A reused source is started again here as well, unlike in PlaySound1.
-        if (flag)
+        if (startSource)
             audioSource.Play();
     }
 
@@ -356,8 +356,7 @@ public static class ScenarioUtilsExtended
         animBasic.Play(anim_speed, speed_is_time);
         if (time_start.HasValue)
             animBasic.time = time_start.Value;
-        float num = speed_is_time ? Mathf.Abs(1f / anim_speed) : animBasic.length / Mathf.Abs(anim_speed);
-        float seconds = num * Mathf.Sign(anim_speed);
+        float seconds = (speed_is_time ? Mathf.Abs(1f / anim_speed) : animBasic.length / Mathf.Abs(anim_speed)) * Mathf.Sign(anim_speed);
         // Signed seconds go in as a duration, so pitch = clip length / |seconds|, e.g. a 2 s clip
         // over a 4 s animation plays at pitch 0.5.
         ScenarioUtilsExtended.PlaySound(uniqueName, anim_name, sound_volume, seconds, true, wrap_mode == UnityEngine.WrapMode.Loop, new float?());
