@@ -17,9 +17,9 @@ public class LettersSetCurrentLetter : MonoBehaviour
 	public void Set ()
 	{
 		// If no global FSM int has this name, nothing is set.
-		FsmInt _FsmInt = FsmVariables.GlobalVariables.FindFsmInt(Name);
+		FsmInt globalInt = FsmVariables.GlobalVariables.FindFsmInt(Name);
 		
-		if(_FsmInt != null)
-			_FsmInt.Value = Value;
+		if(globalInt != null)
+			globalInt.Value = Value;
 	}
 }

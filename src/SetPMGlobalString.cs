@@ -10,12 +10,12 @@ public class SetPMGlobalString : MonoBehaviour {
 	public void Set() {
 		// Writes to the PlayMaker global string named Name. If no such global exists, the call
 		// does nothing.
-		FsmString FS = FsmVariables.GlobalVariables.FindFsmString(Name);
-		if(FS != null) FS.Value = Value;
+		FsmString globalString = FsmVariables.GlobalVariables.FindFsmString(Name);
+		if(globalString != null) globalString.Value = Value;
 	}
 	public void Set(string _value) {
-		FsmString FS = FsmVariables.GlobalVariables.FindFsmString(Name);
-		if(FS != null) FS.Value = _value;
+		FsmString globalString = FsmVariables.GlobalVariables.FindFsmString(Name);
+		if(globalString != null) globalString.Value = _value;
 	}
 
 }
