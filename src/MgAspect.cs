@@ -43,7 +43,7 @@ public class MgAspect : MonoBehaviour
 	void show ()
 	{
 		if(isInverted)
-			GUILayout.Label("  " + ((float)Screen.height / (float)Screen.width) + " ", _labelStyle);
+			GUILayout.Label("  " + ((float)Screen.height / Screen.width) + " ", _labelStyle);
 		else
 			GUILayout.Label("  " + Camera.main.aspect + " ", _labelStyle);
 	}

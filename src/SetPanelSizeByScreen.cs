@@ -8,7 +8,7 @@ public class SetPanelSizeByScreen : MonoBehaviour {
 	
 	void Start () {
 		// Screen width in inches.
-		float DpiWidth = (float)Screen.width / (float)Screen.dpi;
+		float DpiWidth = Screen.width / Screen.dpi;
 		if( DpiWidth <= MinWidth) transform.localScale = new Vector3(MaxScale,MaxScale,1); 
 		else if( DpiWidth >= MaxWidth) { transform.localScale = new Vector3(MinScale,MinScale,1); } 
 		else {
