@@ -12,7 +12,7 @@ public class OpenUIView : ButtonWidget {
 
 	protected override void DoTouch() {
 		var state = AppState.instance;
-		var view = (GameObject)Instantiate(uiViewPrefab);
+		var view = Instantiate(uiViewPrefab);
 		view.transform.parent = state.uiContainer.transform;
 		view.transform.localPosition = uiViewPrefab.transform.localPosition;
 		view.transform.localScale = uiViewPrefab.transform.localScale;

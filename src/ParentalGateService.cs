@@ -11,7 +11,7 @@ public class ParentalGateService : IParentalGateService {
 		if (state.isShowParentalGate) {
 			return;
 		}
-		var view = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(uriPrefab));
+		var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(uriPrefab));
 		view.GetComponent<ParentalGateUIView>().Show(success, reject);
 		state.uiViewMode |= MageAppUIViewMode.ParentalGateView;
 		if (Messenger.eventTable.ContainsKey("mg_pgShowUIView")) {
