@@ -7,42 +7,42 @@ using UnityEngine;
 public class ShowCPAppBanner : MonoBehaviour {
 
 	public bool show = false;
-	private bool _show_ = false;
+	private bool _lastShow = false;
 
 	public void ShowBaner(bool _show) {
 		Messenger.Broadcast<CPStampAction, bool>("mg_cpStampAction", CPStampAction.Show, _show);
-		_show_ = show;
+		_lastShow = show;
 	}
 	/// <summary>
 	/// Show this instance.
 	/// </summary>
 	public void Show() {
 		Messenger.Broadcast<CPStampAction, bool>("mg_cpStampAction", CPStampAction.Show, true);
-		_show_ = true;
-		_show_ = show;
+		_lastShow = true;
+		_lastShow = show;
 	}
 	/// <summary>
 	/// Hide this instance.
 	/// </summary>
 	public void Hide() {
 		Messenger.Broadcast<CPStampAction, bool>("mg_cpStampAction", CPStampAction.Show, false);
-		_show_ = false;
-		_show_ = show;
+		_lastShow = false;
+		_lastShow = show;
 	}
 	/// <summary>
 	/// Hides the baner.
 	/// </summary>
 	public void HideBaner(){
 		Messenger.Broadcast<CPStampAction, bool>("mg_cpStampAction", CPStampAction.Show, false);
-		_show_ = false;
-		_show_ = show;
+		_lastShow = false;
+		_lastShow = show;
 	}
 
 	/// <summary>
 	/// Start this instance.
 	/// </summary>
 	void Start () {
-		_show_ = show;
+		_lastShow = show;
 	}
 
 	/// <summary>
@@ -51,7 +51,7 @@ public class ShowCPAppBanner : MonoBehaviour {
 	void FixedUpdate () {
 		// Polls the public show field, so changing it from the inspector or an animation
 		// broadcasts the new state.
-		if(_show_ != show) {
+		if(_lastShow != show) {
 			ShowBaner(show);
 		}
 	}
