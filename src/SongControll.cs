@@ -36,7 +36,7 @@ public class SongControll : MonoBehaviour {
 	public float in_time = 0.5f;
 	public float out_time = 0.5f;
 	public string[] texts;
-	Color tmp_color;
+	Color fadeColor;
 	int Length;
 	Animation[] LettersAnimation;
 
@@ -135,11 +135,11 @@ public class SongControll : MonoBehaviour {
 			// s.
 			if(current_time >= Times[current_text-1] + in_time){
 				show_in = false;
-				tmp_color = Color.black;
+				fadeColor = Color.black;
                
             }
-			else tmp_color.a = (current_time - Times[current_text-1])/in_time;
-            Text_go_text.color = tmp_color;
+			else fadeColor.a = (current_time - Times[current_text-1])/in_time;
+            Text_go_text.color = fadeColor;
 
         }
 		// The fade-out is never started for the last screen, so it stays visible until playback
@@ -149,8 +149,8 @@ public class SongControll : MonoBehaviour {
 		if(show_out){
 			// With Times[current_text] = 10 and out_time = 0.5, alpha is 1 at 9.5 s, 0.5 at 9.75 s
 			// and 0 at the switch.
-			tmp_color.a = 1 - (current_time - (Times[current_text]-out_time))/out_time;
-            Text_go_text.color = tmp_color;
+			fadeColor.a = 1 - (current_time - (Times[current_text]-out_time))/out_time;
+            Text_go_text.color = fadeColor;
         }
 		// The switch fires up to 0.01 s before the listed time.
 		if(current_time >= Times[current_text]-0.01f)
