@@ -69,22 +69,22 @@ public class SpotLine : MonoBehaviour {
         {
             if (State == SpotLineStateStruct.move)
             {
-                Vector3 V3 = Camera.main.ScreenToWorldPoint(InputMT.mousePosition);
+                Vector3 pointerPosition = Camera.main.ScreenToWorldPoint(InputMT.mousePosition);
 
                 if (FonCollider.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition)))
                 {
-                    CurrentPoint.transform.position = V3;
+                    CurrentPoint.transform.position = pointerPosition;
                     // Only the pointer's local y is kept: x is pinned to 0 and z to the start
                     // point's, so the marker runs along the target's local y axis.
                     CurrentPoint.transform.localPosition = new Vector3(0, CurrentPoint.transform.localPosition.y, StartPoint.transform.localPosition.z);
                     transform.position = CurrentPoint.transform.position + offset;
 
                     Line_Renderer.SetPosition(1, CurrentPoint.transform.position);
-                    Vector2 V2 = (Vector2)CurrentPoint.transform.position - (Vector2)FinishPoint.transform.position;
+                    Vector2 toFinish = (Vector2)CurrentPoint.transform.position - (Vector2)FinishPoint.transform.position;
 
                     // Squared comparison: with MinDiff 5, any point within 5 units (25 squared)
                     // finishes.
-                    if (V2.sqrMagnitude <= MinDiff * MinDiff)
+                    if (toFinish.sqrMagnitude <= MinDiff * MinDiff)
                     {
                         Line_Renderer.SetPosition(1, FinishPoint.transform.position);
                         State = SpotLineStateStruct.finish;
