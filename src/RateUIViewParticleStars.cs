@@ -73,8 +73,8 @@ public class RateUIViewParticleStars : MonoBehaviour
                 {
                     // The int Range excludes its upper bound, so any child index is valid; with no
                     // children GetChild would throw.
-                    var rnd = Random.Range(0, otherEffectsObj.transform.childCount);
-                    var effTrans = otherEffectsObj.transform.GetChild(rnd);
+                    var childIndex = Random.Range(0, otherEffectsObj.transform.childCount);
+                    var effTrans = otherEffectsObj.transform.GetChild(childIndex);
                     if (effTrans != null)
                     {
                         var effPartSystem = effTrans.GetComponent<ParticleSystem>();
