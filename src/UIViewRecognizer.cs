@@ -58,9 +58,9 @@ public class UIViewRecognizer : MonoBehaviour
 			_obj = GameObject.Find(name);
 			if(_obj != null) 
 			{
-				CloseUIView cp = _obj.GetComponentInChildren<CloseUIView>();
-				if(cp == null) return;
-				cp.Invoke("DoTouch", 0f);
+				CloseUIView closeUIView = _obj.GetComponentInChildren<CloseUIView>();
+				if(closeUIView == null) return;
+				closeUIView.Invoke("DoTouch", 0f);
 			}		
 		}
 		MgAudioHelper.Click();
