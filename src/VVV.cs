@@ -174,7 +174,7 @@ public class VVV : MonoBehaviour {
                         break;
                     }
                     // Curve points are local, so the pointer is compared in local space.
-                    Vector2 t_pos = (Vector2)transform.InverseTransformPoint(mouse_pos);
+                    Vector2 t_pos = transform.InverseTransformPoint(mouse_pos);
 
                     float former_pos = current_point_at_curve;
                     current_point_at_curve = FastFindPoint(t_pos, current_point_at_curve);
@@ -564,20 +564,20 @@ public class VVV : MonoBehaviour {
     /// </summary>
     public void GetPathForHelp(PlayMakerFSM fsm)
     {
-        Vector3[] vec3arr = new Vector3[20];
+        Vector3[] helpPoints = new Vector3[20];
         for (int i = 0; i < 20; ++i)
         {
-            vec3arr[i] = transform.TransformPoint(ToV3(GetPointAt((i + 1f) / 22f)));
+            helpPoints[i] = transform.TransformPoint(ToV3(GetPointAt((i + 1f) / 22f)));
         }
 
-        FsmArray Arr = fsm.FsmVariables.FindFsmArray("helpPath");
-        if (Arr != null)
+        FsmArray helpPath = fsm.FsmVariables.FindFsmArray("helpPath");
+        if (helpPath != null)
         {
-            Arr.SetType(VariableType.Vector3);
-            Arr.Resize(20);
+            helpPath.SetType(VariableType.Vector3);
+            helpPath.Resize(20);
             for (int i = 0; i < 20; ++i)
             {
-                Arr.Set(i, vec3arr[i]);
+                helpPath.Set(i, helpPoints[i]);
             }
         }
     }
