@@ -51,10 +51,10 @@ public class RateButton : ReviewButton
 		if(String.IsNullOrEmpty(link))return;
 		if (widgetSettings.parentalGate)
 		{
-			AppState.instance.parentalGateSvc.CreateUIView(delegate(MonoBehaviour gateMonoButton)
+			AppState.instance.parentalGateSvc.CreateUIView(delegate(MonoBehaviour gateView)
 			{
 				OpenLink(link);
-			}, delegate(MonoBehaviour monoback)
+			}, delegate(MonoBehaviour gateView)
 			{
 				Analytics.CustomEvent("RateSystem", new Dictionary<string, System.Object>() { 
 					{ "RateButRejectPG", RateUIViewModeLoader.mode.ToString()}	});
