@@ -19,7 +19,7 @@ namespace HutongGames.PlayMaker.Actions
 	public FsmEvent startEvent;
 	public FsmEvent finishEvent;
 
-	private float t;
+	private float startTime;
 	
 	/// <summary>
 	/// Every target gets its own fade component, so the fade keeps running after this state exits.
@@ -39,12 +39,12 @@ namespace HutongGames.PlayMaker.Actions
 		if (finishEvent==null)
 			Finish();
 		
-		t = UnityEngine.Time.timeSinceLevelLoad;
+		startTime = UnityEngine.Time.timeSinceLevelLoad;
 	}
 	
 	public override void OnUpdate()
 	{
-		if (UnityEngine.Time.timeSinceLevelLoad -t > timeToFinish.Value)
+		if (UnityEngine.Time.timeSinceLevelLoad -startTime > timeToFinish.Value)
 		{ 
 			Fsm.Event(finishEvent);
 			Finish();
@@ -76,9 +76,9 @@ namespace HutongGames.PlayMaker.Actions
 		 // Children are visited even when the parent has no Renderer.
 		 if (recursive.Value)
 		 	{
-			 foreach (Transform i in t)
+			 foreach (Transform child in t)
 			 	{
-				 addComp(i);
+				 addComp(child);
 				}
 			}
 		}
