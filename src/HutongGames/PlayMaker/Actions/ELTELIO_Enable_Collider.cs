@@ -13,7 +13,7 @@ namespace HutongGames.PlayMaker.Actions
 		[RangeAttribute(0f, 999f)]
 		public FsmFloat delay;
 		
-		private float dell;
+		private float timeLeft;
 
 		private GameObject _go;
 		
@@ -52,7 +52,7 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			else
 			{
-				dell = delay.Value;
+				timeLeft = delay.Value;
 			}
 
 		}
@@ -60,8 +60,8 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnUpdate()
 		{
 			// Uses scaled deltaTime, so a timeScale of zero stalls the countdown.
-			dell-=Time.deltaTime;
-			if (dell<=0)
+			timeLeft-=Time.deltaTime;
+			if (timeLeft<=0)
 			{
 				var colld = _go.GetComponent<Collider>();
 			
