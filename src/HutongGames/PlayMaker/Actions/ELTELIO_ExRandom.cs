@@ -38,17 +38,17 @@ namespace HutongGames.PlayMaker.Actions
 			// Init still runs above even when result is unset, but no number is drawn.
 			if (result.IsNone) {Finish();return;}
 			
-			var var = ExRandom._this.Get();
+			var drawn = ExRandom._this.Get();
 			
 			// -666 is treated as the pool being empty. result keeps its old value and ifEmptyEvent
 			// is sent.
-			if (var == -666)
+			if (drawn == -666)
 			{
 				if (ifEmptyEvent!=null)	Fsm.Event(ifEmptyEvent);
 			}
 			else
 			{
-				result.Value = var;
+				result.Value = drawn;
 			}
 
 			
