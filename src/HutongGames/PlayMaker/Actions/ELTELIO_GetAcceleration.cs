@@ -21,7 +21,7 @@ namespace HutongGames.PlayMaker.Actions
 		[Tooltip("Repeat every frame. Typically this would be set to True.")]
 		public bool everyFrame;
 		
-		private UnityEngine.Vector3 tmp;
+		private UnityEngine.Vector3 acceleration;
 
 		public ELTELIO_GetAcceleration()
 		{
@@ -57,19 +57,19 @@ namespace HutongGames.PlayMaker.Actions
 		
 		void DoGetAxis()
 		{
-			tmp = UnityEngine.Input.acceleration;
+			acceleration = UnityEngine.Input.acceleration;
 			
 			// Each axis is scaled separately, e.g. multiplier (2, 2, 1) turns (0.5, -0.3, -1) into
 			// (1, -0.6, -1).
-			tmp.x *= multiplier.Value.x;
-			tmp.y *= multiplier.Value.y;
-			tmp.z *= multiplier.Value.z;
+			acceleration.x *= multiplier.Value.x;
+			acceleration.y *= multiplier.Value.y;
+			acceleration.z *= multiplier.Value.z;
 			
 			// Every output is optional. Unset ones are skipped.
-			if (!vector3.IsNone) { vector3.Value = tmp;}
-			if (!X.IsNone) {X.Value = tmp.x;}
-			if (!Y.IsNone) {Y.Value = tmp.y;}
-			if (!Z.IsNone) {Z.Value = tmp.z;}
+			if (!vector3.IsNone) { vector3.Value = acceleration;}
+			if (!X.IsNone) {X.Value = acceleration.x;}
+			if (!Y.IsNone) {Y.Value = acceleration.y;}
+			if (!Z.IsNone) {Z.Value = acceleration.z;}
 		}
 	}
 }
