@@ -45,16 +45,14 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			// Resources.Load looks up prefabPath followed directly by prefabName, so the path
 			// needs its own trailing slash.
-			UnityEngine.GameObject go = UnityEngine.Resources.Load<UnityEngine.GameObject>(prefabPath.Value+prefabName.Value);
+			UnityEngine.GameObject prefab = UnityEngine.Resources.Load<UnityEngine.GameObject>(prefabPath.Value+prefabName.Value);
 			// A missing prefab still finishes the action, so the state never stalls here.
-			if (go == null)
+			if (prefab == null)
 			{
 				UnityEngine.Debug.Log("can´t load prefab");
 				Finish();
 				return;
 			}
-			
-			UnityEngine.GameObject prefab = go;
 			
 			if (prefab != null)
 			{
