@@ -70,12 +70,12 @@ namespace HutongGames.PlayMaker.Actions
 				return;
 			}
 
-			// Integer Range excludes the upper bound, so v is an index from 0 to Length - 1.
-			int v = UnityEngine.Random.Range(0,audioClips.Length);
+			// Integer Range excludes the upper bound, so index runs from 0 to Length - 1.
+			int index = UnityEngine.Random.Range(0,audioClips.Length);
 
-			if (v != -1)
+			if (index != -1)
 			{
-				AudioClip clip = audioClips[v];
+				AudioClip clip = audioClips[index];
 
 				if (clip != null)
 				{
