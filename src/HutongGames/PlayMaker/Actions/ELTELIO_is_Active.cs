@@ -51,24 +51,24 @@ namespace HutongGames.PlayMaker.Actions
             // A missing target sends no event.
             if (go)
             {
-                bool st = false;
+                bool active = false;
                 // activeSelf reads the object's own flag. activeInHierarchy is also false when any
                 // parent is inactive.
                 if (!inHierarchy)
                 {
-                    st = go.activeSelf;
+                    active = go.activeSelf;
                     if (!IsActive.IsNone)
                         IsActive.Value = go.activeSelf;
                 }
                 else
                 {
-                    st = go.activeInHierarchy;
+                    active = go.activeInHierarchy;
                     if (!IsActive.IsNone)
                         IsActive.Value = go.activeInHierarchy;
                 }
 
                 // Active or Disable is sent on every check, not only when the state changes.
-                if (st)
+                if (active)
                 {
                     Fsm.Event(Active);
                 }
