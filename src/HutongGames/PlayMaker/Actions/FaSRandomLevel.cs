@@ -35,18 +35,18 @@ namespace HutongGames.PlayMaker.Actions
 				string curname = UnityEngine.Application.loadedLevelName;
 				for(int i=1; i<9; i++)
 				{
-					string tmpName = "F"+i;
+					string levelName = "F"+i;
 
-					if(tmpName != curname) {allNames.Add(tmpName);}
+					if(levelName != curname) {allNames.Add(levelName);}
 				}
 			}
 
 			if(!nameOfLevel.IsNone)
 			{
-				// The integer Range excludes its upper bound, so t is always a valid index.
-				int t = UnityEngine.Random.Range(0,allNames.Count);
-				nameOfLevel.Value = allNames[t];
-				allNames.RemoveAt(t);
+				// The integer Range excludes its upper bound, so index is always valid.
+				int index = UnityEngine.Random.Range(0,allNames.Count);
+				nameOfLevel.Value = allNames[index];
+				allNames.RemoveAt(index);
 			}
 
 			Finish();
