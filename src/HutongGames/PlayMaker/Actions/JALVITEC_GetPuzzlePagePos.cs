@@ -24,7 +24,7 @@ namespace HutongGames.PlayMaker.Actions
 		 Finish();
 		}
 	
-	public Vector2 posObdavik(int n,int m)
+	public Vector2 posObdavik(int book,int page)
 		{
 		 int stX = 0;
 		 int stY = 0;
