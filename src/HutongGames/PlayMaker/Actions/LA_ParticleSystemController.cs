@@ -54,7 +54,7 @@ namespace HutongGames.PlayMaker.Actions
 				}
 			} else {
 				if (!particleSystem.IsNone && particleSystem.Value != null) {
-					_particleSystem = (ParticleSystem)(object)particleSystem.Value;
+					_particleSystem = (ParticleSystem)particleSystem.Value;
 				}
 			}
 
