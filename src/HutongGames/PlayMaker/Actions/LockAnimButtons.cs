@@ -14,7 +14,7 @@ namespace HutongGames.PlayMaker.Actions
     {
         public FsmBool Lock;
         [RangeAttribute(0f,999f)] public FsmFloat delay;
-        float dell;
+        float timeLeft;
 
         public override void OnEnter()
         {
@@ -26,15 +26,15 @@ namespace HutongGames.PlayMaker.Actions
                     ButtonAnim.LOCK_ALL_BUTTONS = Lock.Value;
                 Finish();
             }
-            else dell = delay.Value;
+            else timeLeft = delay.Value;
         }
 
         public override void OnUpdate()
         {
             // With a delay of 1.5, the flag changes on the first frame after 1.5 seconds have
             // passed.
-            dell -= Time.deltaTime;
-            if (dell <= 0)
+            timeLeft -= Time.deltaTime;
+            if (timeLeft <= 0)
             {
                 if (!Lock.IsNone)
                     ButtonAnim.LOCK_ALL_BUTTONS = Lock.Value;
