@@ -15,15 +15,15 @@ namespace HutongGames.PlayMaker.Actions
 		 // Throws when BigPuzzle is missing, since FindChild then gives null.
 		 Transform BigTex = global::MgUnityExtension.FindChild(GO.gameObject,"BigPuzzle").transform;
 		 
-		 int j = 0;
+		 int bigTexIndex = 0;
 		 for (int i=0; i<GO.childCount; i++)
 			{if (GO.GetChild(i)== BigTex)
-						j = i;
+						bigTexIndex = i;
 			}
 			
 		// Children after BigPuzzle are destroyed from the end; each is unparented first so
 		// childCount falls at once, as Destroy waits until the frame ends.
-		while (GO.childCount >j+1)
+		while (GO.childCount >bigTexIndex+1)
 				{
 				 Transform t = GO.GetChild(GO.childCount-1);
 				 t.parent = null;
