@@ -12,27 +12,27 @@ namespace HutongGames.PlayMaker.Actions
 	public FsmBool recursive = false;
 	
 	private Transform Tr;
-	private float t;
+	private float startTime;
 	
 	public FsmEvent finishEvent;
 	
 	public override void OnEnter()
 	{
 		Tr = Fsm.GetOwnerDefaultTarget(own).transform;
-		t = UnityEngine.Time.timeSinceLevelLoad;
+		startTime = UnityEngine.Time.timeSinceLevelLoad;
 	}
 	
 	public override void OnUpdate()
 		{
 		 // d runs from 0 to 1 over time seconds, or 1 to 0 when hiding; a time of zero gives
 		 // infinity or NaN.
-		 float d = (UnityEngine.Time.timeSinceLevelLoad-t)/time.Value;
+		 float d = (UnityEngine.Time.timeSinceLevelLoad-startTime)/time.Value;
 		 if (!appear.Value)
 			d = 1 - d;
 		 d = Mathf.Clamp01(d);
 		 setter(d, Tr);
 		 // The last frame before this check already drew the clamped end value.
-		 if (UnityEngine.Time.timeSinceLevelLoad-t>time.Value)
+		 if (UnityEngine.Time.timeSinceLevelLoad-startTime>time.Value)
 			 {
 			  Fsm.Event(finishEvent);
 			  Finish();
@@ -55,8 +55,8 @@ namespace HutongGames.PlayMaker.Actions
 			 	m.SetFloat("_SliderGlobAlpha",d);
 			 
 			 if (T.childCount > 0 && recursive.Value)
-			 	foreach (Transform tt in T)
-			 		setter(d,tt);
+			 	foreach (Transform child in T)
+			 		setter(d,child);
 				
 			}
 	
