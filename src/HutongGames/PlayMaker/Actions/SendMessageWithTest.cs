@@ -67,9 +67,9 @@ namespace HutongGames.PlayMaker.Actions
 				return;
 			}
 			object obj = null;
-			string text = this.functionCall.ParameterType;
+			string parameterType = this.functionCall.ParameterType;
 			// A null type name leaves obj null, so the message carries no argument value.
-			if (text != null)
+			if (parameterType != null)
 			{
 				Dictionary<string, int> dictionary;
 				// Assign-and-test: later calls reuse the cached map, and only the first call fills
@@ -93,11 +93,11 @@ namespace HutongGames.PlayMaker.Actions
 					dictionary.Add("Object", 13);
 					SendMessageWithTest.parameterTypeMap = dictionary;
 				}
-				int num;
+				int typeIndex;
 				// An unknown type name is not in the map and leaves obj null, the same as "None".
-				if (dictionary.TryGetValue(text, out num))
+				if (dictionary.TryGetValue(parameterType, out typeIndex))
 				{
-					switch (num)
+					switch (typeIndex)
 					{
                         case 0: break;
 					case 1:
