@@ -10,11 +10,11 @@ namespace HutongGames.PlayMaker.Actions
 	public FsmString maskPath;
 	public FsmVector2 bigTexSize;
 	/// <summary>
-	/// S, P and PP are matched by index: piece size, place on the picture, and random start spot.
+	/// pieceSizes, piecePlaces and startSpots are matched by index: piece size, place on the picture, and random start spot.
 	/// </summary>
-	private Vector2[] S;
-	private Vector2[] P;
-	private Vector3[] PP;
+	private Vector2[] pieceSizes;
+	private Vector2[] piecePlaces;
+	private Vector3[] startSpots;
 	public FsmInt currentLetter;
 	
 	public FsmTemplate tempForPart;
@@ -27,8 +27,8 @@ namespace HutongGames.PlayMaker.Actions
 		 Texture rendTex = GO.GetComponent<Renderer>().material.mainTexture;
 		
 		
-         P = new Vector2[] { new Vector2(-203.25f, 345.75f), new Vector2(219.75f, 334.75f), new Vector2(-220.25f, -6.25f), new Vector2(203.75f, -33.25f), new Vector2(-203.25f, -350.25f), new Vector2(219.75f, -361.25f) };
-         PP=new Vector3[] {new Vector3(-400,630,0),
+         piecePlaces = new Vector2[] { new Vector2(-203.25f, 345.75f), new Vector2(219.75f, 334.75f), new Vector2(-220.25f, -6.25f), new Vector2(203.75f, -33.25f), new Vector2(-203.25f, -350.25f), new Vector2(219.75f, -361.25f) };
+         startSpots=new Vector3[] {new Vector3(-400,630,0),
 						new Vector3(000,740,0),
 						new Vector3(400,630,0),
 						new Vector3(-400,240,0),
@@ -72,18 +72,18 @@ namespace HutongGames.PlayMaker.Actions
 			new Vector2(180, -32),
 		};
 		 
-			// Swaps each start spot with a random one to shuffle them; P and PP have the same
+			// Swaps each start spot with a random one to shuffle them; piecePlaces and startSpots have the same
 			// length.
-			for (int i = 0; i < P.Length; i++)
+			for (int i = 0; i < piecePlaces.Length; i++)
 		   {
-			int aa = UnityEngine.Random.Range(0, PP.Length);
-			Vector3 t=PP[i];
-			PP[i]=PP[aa];
-			PP[aa]=t;
+			int other = UnityEngine.Random.Range(0, startSpots.Length);
+			Vector3 t=startSpots[i];
+			startSpots[i]=startSpots[other];
+			startSpots[other]=t;
 		   }
 		
 		 
-		 S=new Vector2[]
+		 pieceSizes=new Vector2[]
 		 {
 			new Vector2 (532,438), 
 			new Vector2 (499,459), 
@@ -95,19 +95,19 @@ namespace HutongGames.PlayMaker.Actions
 		 
 		 // Each piece gets a z one step nearer than the previous, starting one unit before the
 		 // picture, so pieces never share a depth.
-		 for (int i = 0; i < P.Length; i++)
+		 for (int i = 0; i < piecePlaces.Length; i++)
 			{
-			 P[i].y*=0.99f;
-			 P[i]+=Vector2.down*11;
-			 S[i].y*=0.99f;
-			 PP[i].z=GO.transform.position.z-i-1;
+			 piecePlaces[i].y*=0.99f;
+			 piecePlaces[i]+=Vector2.down*11;
+			 pieceSizes[i].y*=0.99f;
+			 startSpots[i].z=GO.transform.position.z-i-1;
 			}
 			
-			for (int i = 0; i < P.Length; i++)
+			for (int i = 0; i < piecePlaces.Length; i++)
 			{
 				// currentLetter is 1-based and picks one shared offset from Moves; it must be
 				// between 1 and 33.
-				P[i]+=Moves[currentLetter.Value - 1];
+				piecePlaces[i]+=Moves[currentLetter.Value - 1];
 			}
 		//SEARCH IF BIGTEXTURE IS CREATED//
 		Transform BigTexTr;
@@ -141,15 +141,15 @@ namespace HutongGames.PlayMaker.Actions
 		BigTexTr.GetComponent<BoxCollider>().size=Vector3.zero;
 		
 		// Masks are loaded as maskPath plus 1 to 6; a missing mask throws on bigmask.name.
-		for (int i = 1;i<PP.Length+1;i++ )
+		for (int i = 1;i<startSpots.Length+1;i++ )
 			{
 			 Texture bigmask = Resources.Load(maskPath.Value+i) as Texture;
 
 			 Transform tr = Caltavel_UniShit.newPuzzle(
                 rendTex, bigTexSize.Value,
                 bigmask,
-                S[i - 1],
-                GO.transform.position,P[i-1],i+1,bigmask.name, Shader.Find("Caltavel/WhitePuzzleShader1"),GO.GetComponent<MeshRenderer>().material.GetTexture("_MainTex_Alpha")).transform;
+                pieceSizes[i - 1],
+                GO.transform.position,piecePlaces[i-1],i+1,bigmask.name, Shader.Find("Caltavel/WhitePuzzleShader1"),GO.GetComponent<MeshRenderer>().material.GetTexture("_MainTex_Alpha")).transform;
 				
 				tr.GetComponent<Renderer>().material.SetFloat("_SliderGlobAlpha", 0); // set vozdushnost
 				tr.parent = BigTexTr;
@@ -158,12 +158,12 @@ namespace HutongGames.PlayMaker.Actions
 				
 				// The snap target is the piece's place on the picture, scaled and moved by the
 				// picture's transform.
-				Vector3 validPosition = new Vector3(P[i - 1].x*GO.localScale.x+GO.position.x, P[i - 1].y*GO.localScale.y+GO.position.y, tr.position.z);
+				Vector3 validPosition = new Vector3(piecePlaces[i - 1].x*GO.localScale.x+GO.position.x, piecePlaces[i - 1].y*GO.localScale.y+GO.position.y, tr.position.z);
 				tr.position = validPosition;
 				tr.localScale = Vector3.one; //чоб не сбивалось
 				// The template must declare validPos and startPos Vector3 variables.
 				FSM.FsmVariables.GetFsmVector3("validPos").Value = validPosition;
-				FSM.FsmVariables.GetFsmVector3("startPos").Value = PP[i - 1];
+				FSM.FsmVariables.GetFsmVector3("startPos").Value = startSpots[i - 1];
 			}
 		Finish();
 		}
