@@ -21,7 +21,7 @@ namespace HutongGames.PlayMaker.Actions
 		public FsmEvent FinishEvent;
 
 		private GameObject _go;
-		private ELTELIO_MoveXscript obj;
+		private ELTELIO_MoveXscript mover;
 
 		public override void Reset()
 		{
@@ -38,28 +38,28 @@ namespace HutongGames.PlayMaker.Actions
 			
 			// A new ELTELIO_MoveXscript is added on every entry, so re-entering the state stacks
 			// another mover on the same object.
-			obj = _go.AddComponent<ELTELIO_MoveXscript>();
-			obj.go = _go;
-			obj.Position = Position.Value;
-			obj.Speed = Speed.Value;
+			mover = _go.AddComponent<ELTELIO_MoveXscript>();
+			mover.go = _go;
+			mover.Position = Position.Value;
+			mover.Speed = Speed.Value;
 			
 			
 			
 			if (FinishEvent != null) 
 			{
-				obj.FinishEvent = FinishEvent;                                    // Store the FsmEvent in the helper class (event to be sent)
-				obj.EventTarget = Owner.GetComponent<PlayMakerFSM>();            // Tell the helper class which FSM to send the event to
+				mover.FinishEvent = FinishEvent;                                    // Store the FsmEvent in the helper class (event to be sent)
+				mover.EventTarget = Owner.GetComponent<PlayMakerFSM>();            // Tell the helper class which FSM to send the event to
 			}
 			
-			obj.Begin ();
+			mover.Begin ();
 			
 			// When not stopping on exit, the motion keeps running but the finish event is dropped
 			// and the state ends at once.
 			if (!StopOnExit.Value)
 			{
 				
-				if (obj != null){
-					obj.FinishEvent = null;
+				if (mover != null){
+					mover.FinishEvent = null;
 				}
 				Finish();//if we arn't just to end at the end  - end now
 			}
@@ -73,13 +73,13 @@ namespace HutongGames.PlayMaker.Actions
 			// cleared so it cannot fire into a state already left.
 			if (StopOnExit.Value)//if we whant to force stop motion
 			{
-				if (obj != null){
-					obj.enabled = false;
-					obj.Done();
+				if (mover != null){
+					mover.enabled = false;
+					mover.Done();
 				}
 			}else{
-				if (obj != null){
-					obj.FinishEvent = null;
+				if (mover != null){
+					mover.FinishEvent = null;
 				}
 			}
 		}
