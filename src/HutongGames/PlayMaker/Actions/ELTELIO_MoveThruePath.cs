@@ -26,7 +26,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		private FsmArray path;
 		private FsmVector3[] vectors;
-		private UnityEngine.Vector3[] tempVct3;
+		private UnityEngine.Vector3[] pathPoints;
 
 
 		public ELTELIO_MoveThruePath() 
@@ -51,23 +51,23 @@ namespace HutongGames.PlayMaker.Actions
 			// Fewer than two points draws nothing.
 			if (this.path.Length >= 2)
 			{
-				this.tempVct3 = new UnityEngine.Vector3[this.path.Length];
+				this.pathPoints = new UnityEngine.Vector3[this.path.Length];
 				for (int i = 0; i < this.path.Length; i++)
 				{
 					if (this.path.ElementType == VariableType.GameObject)
 					{
                         // Null entries are drawn at the world origin.
-                        tempVct3[i] = path.Get(i) != null ? ((GameObject)path.Get(i)).transform.position : Vector3.zero;
+                        pathPoints[i] = path.Get(i) != null ? ((GameObject)path.Get(i)).transform.position : Vector3.zero;
 
 					}
 					// Only GameObject and Vector3 element types are read. Any other type leaves
 					// zeros.
 					if (this.path.ElementType == VariableType.Vector3)
 					{
-						this.tempVct3 [i] = (Vector3)this.path.Get (i);
+						this.pathPoints [i] = (Vector3)this.path.Get (i);
 					}
 				}
-				iTween.DrawPathGizmos(this.tempVct3, UnityEngine.Color.yellow);
+				iTween.DrawPathGizmos(this.pathPoints, UnityEngine.Color.yellow);
 			}
 		}
 		
@@ -80,7 +80,7 @@ namespace HutongGames.PlayMaker.Actions
 			// speed starts as an unset variable, so time drives the tween by default.
 			speed = new FsmFloat {UseVariable = true};
 			vectors = new FsmVector3[0];
-			tempVct3 = new UnityEngine.Vector3[0];
+			pathPoints = new UnityEngine.Vector3[0];
 		}
 		
 		// Code that runs on entering the state.
@@ -140,21 +140,21 @@ namespace HutongGames.PlayMaker.Actions
 			hashTable.Add("axis", string.Empty);
 			if (this.path.Length >= 2)
 			{
-				tempVct3 = new Vector3[this.path.Length];
+				pathPoints = new Vector3[this.path.Length];
 				for (int i = 0; i < this.path.Length; i++)
 				{
 					if (this.path.ElementType == VariableType.GameObject)
 					{
 						// GameObject positions are sampled once here. Moving those objects later
 						// does not change the path.
-						tempVct3[i] = path.Get(i) != null ? ((GameObject)path.Get(i)).transform.position : Vector3.zero;
+						pathPoints[i] = path.Get(i) != null ? ((GameObject)path.Get(i)).transform.position : Vector3.zero;
 					}
 					if (this.path.ElementType == VariableType.Vector3)
 					{
-						this.tempVct3 [i] = (Vector3)this.path.Get (i);
+						this.pathPoints [i] = (Vector3)this.path.Get (i);
 					}
 				}
-				hashTable.Add("path", this.tempVct3);
+				hashTable.Add("path", this.pathPoints);
 				// The object first travels to the start of the path before following it.
 				hashTable.Add("movetopath", true);
 				hashTable.Add("lookahead", 1f);
