@@ -12,7 +12,7 @@ public abstract class Accumulator<T>
 {
 	// Simulate static constructor.
 	private static Func<object[], object> constructor;
-	private static Func<object[], object> nj;
+	private static Func<object[], object> nullConstructor;
 	public abstract void Reset();
 	public abstract void Add(T value, float weight);
 	public abstract void Add(T value);
@@ -43,16 +43,16 @@ public abstract class Accumulator<T>
 			// search and Create returns null.
 			if (Accumulator<T>.constructor == null)
 			{
-				if(Accumulator<T>.nj == null)
+				if(Accumulator<T>.nullConstructor == null)
 				{
-					Accumulator<T>.nj = ( object[] objs) =>
+					Accumulator<T>.nullConstructor = ( object[] objs) =>
 					{
 						
 						return null;
 					};
-				}// if nj == null
+				}// if nullConstructor == null
 				
-				Accumulator<T>.constructor = Accumulator<T>.nj;//if constructor cannot be made make sure not to use it again by //passing an empty constructor
+				Accumulator<T>.constructor = Accumulator<T>.nullConstructor;//if constructor cannot be made make sure not to use it again by //passing an empty constructor
 			}
 		}
 		// The cast yields null when the delegate returns null.
@@ -77,17 +77,17 @@ public class ByteAccumulator : Accumulator<byte>
 
     public override void Add(byte value, float weight)
     {
-      this.acc += (float) value * weight;
+      this.acc += value * weight;
     }
 
     public override void Add(byte value)
     {
-      this.acc += (float) value;
+      this.acc += value;
     }
 
     public override void Sub(byte value)
     {
-      this.acc -= (float) value;
+      this.acc -= value;
     }
 
     public override byte Get()
@@ -112,17 +112,17 @@ public class SByteAccumulator : Accumulator<sbyte>
 
     public override void Add(sbyte value, float weight)
     {
-      this.acc += (float) value * weight;
+      this.acc += value * weight;
     }
 
     public override void Add(sbyte value)
     {
-      this.acc += (float) value;
+      this.acc += value;
     }
 
     public override void Sub(sbyte value)
     {
-      this.acc -= (float) value;
+      this.acc -= value;
     }
 
     public override sbyte Get()
@@ -146,17 +146,17 @@ public class UShortAccumulator : Accumulator<ushort>
 
     public override void Add(ushort value, float weight)
     {
-      this.acc += (float) value * weight;
+      this.acc += value * weight;
     }
 
     public override void Add(ushort value)
     {
-      this.acc += (float) value;
+      this.acc += value;
     }
 
     public override void Sub(ushort value)
     {
-      this.acc -= (float) value;
+      this.acc -= value;
     }
 
     public override ushort Get()
@@ -180,17 +180,17 @@ public class ShortAccumulator : Accumulator<short>
 
     public override void Add(short value, float weight)
     {
-      this.acc += (float) value * weight;
+      this.acc += value * weight;
     }
 
     public override void Add(short value)
     {
-      this.acc += (float) value;
+      this.acc += value;
     }
 
     public override void Sub(short value)
     {
-      this.acc -= (float) value;
+      this.acc -= value;
     }
 
     public override short Get()
@@ -220,12 +220,12 @@ public class UIntAccumulator : Accumulator<uint>
 
     public override void Add(uint value)
     {
-      this.acc += (double) value;
+      this.acc += value;
     }
 
     public override void Sub(uint value)
     {
-      this.acc -= (double) value;
+      this.acc -= value;
     }
 
     public override uint Get()
@@ -256,12 +256,12 @@ public class IntAccumulator : Accumulator<int>
 
     public override void Add(int value)
     {
-      this.acc += (double) value;
+      this.acc += value;
     }
 
     public override void Sub(int value)
     {
-      this.acc -= (double) value;
+      this.acc -= value;
     }
 
     public override int Get()
@@ -291,12 +291,12 @@ public class ULongAccumulator : Accumulator<ulong>
 
     public override void Add(ulong value)
     {
-      this.acc += (double) value;
+      this.acc += value;
     }
 
     public override void Sub(ulong value)
     {
-      this.acc -= (double) value;
+      this.acc -= value;
     }
 
     public override ulong Get()
@@ -326,12 +326,12 @@ public class LongAccumulator : Accumulator<long>
 
     public override void Add(long value)
     {
-      this.acc += (double) value;
+      this.acc += value;
     }
 
     public override void Sub(long value)
     {
-      this.acc -= (double) value;
+      this.acc -= value;
     }
 
     public override long Get()
