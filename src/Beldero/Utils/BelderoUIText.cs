@@ -243,17 +243,17 @@ namespace Beldero.Utils
 
             if(Camera.current)
             {
-                var ss = ObjectUtils.PixelSize(Camera.current, transform);
+                var pixel_xy = ObjectUtils.PixelSize(Camera.current, transform);
                 // Divides by the square root of two so that an equal x and y pixel size gives back
                 // one axis. For example, (1, 1) has a magnitude of 1.414, which gives 1.
-                var sw = ss.magnitude / Mathf.Sqrt(2.0f);        // normalize.
+                var pixel_size = pixel_xy.magnitude / Mathf.Sqrt(2.0f);        // normalize.
                 // Converts pixels into mesh units. For example, with characterSize 0.1 and radius
                 // 4, the divisor is 0.8, so 1 pixel becomes 1.25.
-                sw /= normal_text.characterSize * TranslationsData.GetRadius() * 2.0f;    // mesh_size from TextMesh.PrintTextMesh.
+                pixel_size /= normal_text.characterSize * TranslationsData.GetRadius() * 2.0f;    // mesh_size from TextMesh.PrintTextMesh.
 
                 // Edge smoothing is never narrower than the on-screen pixel size, even when the
                 // material or override asks for less.
-                anti_alias_size = Mathf.Max(anti_alias_size, sw);
+                anti_alias_size = Mathf.Max(anti_alias_size, pixel_size);
             }
 
             // normal tex
