@@ -182,8 +182,8 @@ namespace Beldero.Utils
 				this.Center = this.TextRect.center;
 				this.Size = this.TextRect.size;
 
-				this.bounds.center = (Vector3)this.TextRect.center;
-				this.bounds.size = (Vector3)this.TextRect.size;
+				this.bounds.center = this.TextRect.center;
+				this.bounds.size = this.TextRect.size;
 
 				float text_border_radius = !this.overrides.borderRadiusOverride ? mat.GetFloat("_BorderRadius") : this.overrides.borderRadius;
 
@@ -204,8 +204,8 @@ namespace Beldero.Utils
 				this.TextRect.center = this.Center;
 				this.TextRect.size = this.Size;
 
-				this.bounds.center = (Vector3)this.Center;
-				this.bounds.size = (Vector3)this.Size;
+				this.bounds.center = this.Center;
+				this.bounds.size = this.Size;
 			}
 
 			// This depth also becomes the box collider's thickness.
